@@ -1,0 +1,28 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class DropBox : MonoBehaviour, IPointerDownHandler {
+
+    InventoryController inventory;
+
+	// Use this for initialization
+	void Start () {
+        inventory = GameObject.FindGameObjectWithTag("Inventory").GetComponent<InventoryController>();
+	
+	}
+
+    public void OnPointerDown(PointerEventData data)
+    {
+        if (inventory.draggingItem == true)
+        {
+            dropItem(inventory.dragItem);
+            inventory.closeDraggerItem();
+        }
+    }
+
+    void dropItem(Item item)
+    {
+        GameObject dropItem = (GameObject)Instantiate(item.itemModel, GameObject.FindGameObjectWithTag("Player").transform.position, Quaternion.identity);
+    }
+
+}
