@@ -5,7 +5,7 @@ public class Item {
 
     public enum ItemType
     {
-        None, OffHand, Weapon, Amo, Craft, Food, Chest, Head, Legs, Arms, Build, Shoes
+        None, OffHand, Weapon, Amo, Craft, Food, Chest, Head, Legs, Arms, Build, Shoes, Empty = None
     }
 
     public string itemName;
