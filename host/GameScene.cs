@@ -230,7 +230,7 @@ namespace Host
                 Btn("Close", map.transform, ui.CloseMapButt);
                 ui.Map[m] = map.gameObject;
             }
-            World(playerObj.transform, items);
+            World(playerObj.transform);
         }
 
         static List<string> ItemNames()
@@ -263,16 +263,108 @@ namespace Host
             return go;
         }
 
+        /// <summary>A building item's prefab: its collider off until it is built, and the snap points that others
+        /// look for (Base, BaseAdd, Roof, Door), low or off to the side so that its own preview never catches the look ray.</summary>
         static GameObject BuildPrefab(string name, int index)
         {
-            var go = Obj(name, null, default, new Vector3(2, 2, 2), "Building");
-            go.AddComponent<BoxCollider>().enabled = false;
+            var flat = Quaternion.LookRotation(Vector3.up);
+            var go = Obj(name, null, default, new Vector3(1, 1, 1), "Building");
+            var collider = go.AddComponent<BoxCollider>();
+            collider.enabled = false;
             go.AddComponent<SavedObject>().objectID = index;
+            GameObject Snap(string tag, Vector3 at, Vector3 scale, float turn = 0)
+            {
+                var snap = Solid(tag, go.transform, at, scale, tag);
+                snap.GetComponent<Collider>().isTrigger = true;
+                snap.transform.rotation = Quaternion.Euler(0, turn, 0);
+                return snap;
+            }
+            switch (name)
+            {
+                case "base":
+                    go.transform.localScale = new Vector3(4, 4, 0.2f);
+                    go.transform.rotation = flat;
+                    for (int side = 0; side < 4; side++)
+                    {
+                        var out1 = Quaternion.Euler(0, 90 * side, 0) * Vector3.forward;
+                        Snap("Base", out1 * 1.8f + Vector3.up * 0.2f, new Vector3(4, 0.2f, 0.4f), 90 * side);
+                        Snap("BaseAdd", out1 * 4, new Vector3(0.4f, 0.4f, 0.4f), 90 * side);
+                    }
+                    break;
+                case "wall": case "wall with window": case "wall with door":
+                    go.transform.localScale = new Vector3(4, 3, 0.3f);
+                    Snap("Roof", new Vector3(0, 1.7f, 0), new Vector3(4, 0.4f, 0.4f));
+                    if (name == "wall with door") Snap("Door", new Vector3(1.2f, -0.5f, 0), new Vector3(1, 2, 0.5f));
+                    break;
+                case "door": go.transform.localScale = new Vector3(1, 2, 0.1f); break;
+                case "roof": go.transform.localScale = new Vector3(4, 0.2f, 4); break;
+                case "raft": case "boat": case "ship":
+                    go.layer = name == "ship" ? 16 : 14;
+                    go.transform.localScale = name == "ship" ? new Vector3(8, 10, 20) : new Vector3(3, 3, 4);
+                    var sail = go.AddComponent<ShipController>();
+                    sail.enabled = false;
+                    sail.speed = name == "ship" ? 10 : 5;
+                    break;
+                case "bonfire":
+                    go.AddComponent<AddFire>();
+                    var fire = Solid("Fire", go.transform, default, new Vector3(1.5f, 2, 1.5f), "Fire");
+                    fire.GetComponent<Collider>().isTrigger = true;
+                    fire.SetActive(false);
+                    break;
+            }
             return Engine.Prefab(go);
         }
 
-        static void World(Transform player, List<string> items)
+        static GameObject Beast(string name, int type, Vector3 at)
         {
+            var go = Solid(name, null, at, new Vector3(1.2f, 3, 2), "Beast");
+            var beast = go.AddComponent<BeastController>();
+            beast.beastType = type;
+            beast.rotDamping = 2;
+            beast.animalSFX = new[] { new AudioClip(), new AudioClip() };
+            go.AddComponent<Animator>();
+            go.AddComponent<AudioSource>();
+            Obj("Body", go.transform, at).AddComponent<SkinnedMeshRenderer>();
+            return go;
+        }
+
+        static void World(Transform player)
+        {
+            Solid("Island", null, new Vector3(0, -0.5f, 94), new Vector3(200, 1, 200), "Floor");
+            Solid("Island2", null, new Vector3(360, -0.5f, 94), new Vector3(200, 1, 200), "Floor");
+            var sea = Solid("Sea", null, new Vector3(180, -0.6f, 94), new Vector3(2000, 1, 2000), "Water");
+            sea.AddComponent<Renderer>();
+            sea.AddComponent<WaterFlow>();
+            foreach (var (name, tag, at) in new[] { ("Tree", "Wood", new Vector3(0, 1.5f, 2.2f)), ("Rock", "Stone", new Vector3(4, 1, 0)),
+                ("Ore", "Metal", new Vector3(-4, 1, 0)), ("Tree", "Wood", new Vector3(8, 1.5f, 14)), ("Tree", "Wood", new Vector3(-9, 1.5f, 18)) })
+                Solid(name, null, at, tag == "Wood" ? new Vector3(1, 3, 1) : new Vector3(1.5f, 2, 1.5f), tag).AddComponent<ResourceController>();
+
+            Beast("Deer", 0, new Vector3(12, 0, 20));
+            Beast("Boar", 1, new Vector3(-2.5f, 0, 2.5f));
+            Beast("Wolf", 2, new Vector3(0, 0, 60));
+            var spawner = Obj("Spawner").AddComponent<SpawnController>();
+            spawner.beastPrefab = new[] { Beast("Deer", 0, default), Beast("Boar", 1, default), Beast("Wolf", 2, default) }.Select(Engine.Prefab).ToArray();
+            spawner.MaxBeast = 6;
+            spawner.playerPos = player;
+
+            foreach (var (name, layer, at, scale, speed) in new[] { ("Raft", 14, new Vector3(0, 0, -10), new Vector3(3, 3, 4), 5f),
+                ("Ship", 16, new Vector3(25, 0, -20), new Vector3(8, 10, 20), 10f) })
+            {
+                var boat = Solid(name, null, at, scale);
+                boat.layer = layer;
+                var sail = boat.AddComponent<ShipController>();
+                sail.enabled = false;
+                sail.speed = speed;
+            }
+
+            var house = Obj("House", null, new Vector3(-5, 0, -4));
+            var door = Obj("Door", house.transform, new Vector3(-3, 1.5f, -3));
+            door.AddComponent<Animator>();
+            door.AddComponent<Door>();
+            Solid("DoorTrigger", door.transform, new Vector3(-3, 1.5f, -3), new Vector3(1.2f, 3, 1.2f), "DoorTrigger").GetComponent<Collider>().isTrigger = true;
+
+            var clouds = Obj("Clouds");
+            for (int i = 0; i < 3; i++) Obj("Cloud", clouds.transform, new Vector3(-60 + 60 * i, 60, 300 * i - 300)).AddComponent<SkyEngine>();
         }
     }
 }

@@ -64,7 +64,7 @@ namespace Host
             {
                 var handlers = t.gameObject.GetComponents<T>().Where(h => !(h is Behaviour b) || b.isActiveAndEnabled).ToArray();
                 if (handlers.Length == 0) continue;
-                foreach (var h in handlers) call(h);
+                foreach (var h in handlers) Engine.Guard(() => call(h));
                 return;
             }
         }
@@ -111,6 +111,8 @@ namespace Host
         static void Show(GameObject go, string path)
         {
             var line = $"{path} {go.transform.position} {go.tag}";
+            var turn = go.transform.rotation.eulerAngles;
+            if (turn.magnitude > 0.01f) line += " turned " + turn;
             foreach (var c in go.GetComponents<Component>())
                 line += c switch
                 {

@@ -45,11 +45,11 @@ namespace UnityEngine
 
         void Enter(AnimatorState state)
         {
-            if (current != null) foreach (var b in current.behaviours) b.OnStateExit(this, default, 0);
+            if (current != null) foreach (var b in current.behaviours) Engine.Guard(() => b.OnStateExit(this, default, 0));
             cameFrom = current;
             current = state;
             enteredFrame = Engine.frameCount;
-            if (state != null) foreach (var b in state.behaviours) b.OnStateEnter(this, default, 0);
+            if (state != null) foreach (var b in state.behaviours) Engine.Guard(() => b.OnStateEnter(this, default, 0));
         }
     }
 }

@@ -226,7 +226,7 @@ namespace UnityEngine
         internal void Send(string message, object arg = null)
         {
             var m = Messages.Find(GetType(), message);
-            if (m != null) m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { arg });
+            if (m != null) Engine.Guard(() => m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { arg }));
         }
 
         public Coroutine StartCoroutine(IEnumerator routine)

@@ -66,7 +66,7 @@ namespace UnityEngine.Events
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => calls.Add(call);
         public void RemoveAllListeners() => calls.Clear();
-        public void Invoke() { foreach (var c in calls.ToArray()) c(); }
+        public void Invoke() { foreach (var c in calls.ToArray()) Engine.Guard(() => c()); }
     }
 }
 
