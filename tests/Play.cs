@@ -14,10 +14,10 @@ namespace Tests
         public Interpreter Game;
         readonly StringWriter output = new StringWriter();
 
-        /// <summary>Each play starts with no save and a fixed seed.</summary>
-        public Play(int scene, int seed = 1)
+        /// <summary>Each play starts with a fixed seed, and with no save unless it goes on from an earlier run.</summary>
+        public Play(int scene, int seed = 1, bool fresh = true)
         {
-            File.Delete(UnityEngine.PlayerPrefs.File);
+            if (fresh) File.Delete(UnityEngine.PlayerPrefs.File);
             UnityEngine.Random.InitState(seed);
             Game = Capture(() => new Interpreter(scene));
         }
@@ -36,6 +36,9 @@ namespace Tests
             Console.SetOut(output);
             try { return act(); } finally { Console.SetOut(old); }
         }
+
+        /// <summary>The inventory's slots as "show" prints them.</summary>
+        public string Items => Read("Inventory", @"Item=\[([^\]]*)\]");
 
         /// <summary>The first group of the pattern in what "show NAME" prints.</summary>
         public string Read(string name, string pattern)
