@@ -102,7 +102,7 @@ namespace Host
             var jump = Btn("Jump", hud, () => player.CancelButt());
             var door = Btn("Door", hud, () => player.DoorBtn(), false);
             var destroy = Btn("Destroy", hud, () => player.DestroyObject(), false);
-            var ship = Btn("Ship", hud, () => player.ShipOffOn(), false);
+            var ship = Btn("Board", hud, () => player.ShipOffOn(), false);
             var loot = Btn("Loot", hud, () => player.LootBtn(), false);
             Btn("Cook", hud, craft.MakingMeat);
             var cookCover = Img("CookCover", hud);
@@ -320,7 +320,7 @@ namespace Host
             var go = Solid(name, null, at, new Vector3(1.2f, 3, 2), "Beast");
             var beast = go.AddComponent<BeastController>();
             beast.beastType = type;
-            beast.rotDamping = 2;
+            beast.rotDamping = 10;
             beast.animalSFX = new[] { new AudioClip(), new AudioClip() };
             go.AddComponent<Animator>();
             go.AddComponent<AudioSource>();
@@ -358,13 +358,13 @@ namespace Host
             }
 
             var house = Obj("House", null, new Vector3(-5, 0, -4));
-            var door = Obj("Door", house.transform, new Vector3(-3, 1.5f, -3));
+            var door = Obj("HouseDoor", house.transform, new Vector3(-3, 1.5f, -3));
             door.AddComponent<Animator>();
             door.AddComponent<Door>();
             Solid("DoorTrigger", door.transform, new Vector3(-3, 1.5f, -3), new Vector3(1.2f, 3, 1.2f), "DoorTrigger").GetComponent<Collider>().isTrigger = true;
 
             var clouds = Obj("Clouds");
-            for (int i = 0; i < 3; i++) Obj("Cloud", clouds.transform, new Vector3(-60 + 60 * i, 60, 300 * i - 300)).AddComponent<SkyEngine>();
+            foreach (var z in new[] { -300, 300, 790 }) Obj("Cloud", clouds.transform, new Vector3(z / 10, 60, z)).AddComponent<SkyEngine>();
         }
     }
 }

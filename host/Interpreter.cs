@@ -100,12 +100,12 @@ namespace Host
             Send<IPointerExitHandler>(to, h => h.OnPointerExit(data));
         }
 
-        /// <summary>One line for the object and each active object below it.</summary>
+        /// <summary>One line for each active object of that name or path and each active object below it.</summary>
         static void Show(string name)
         {
-            var go = GameObject.Find(name);
-            if (go == null) { Console.WriteLine(name + ": not in the scene"); return; }
-            Show(go, name);
+            var found = Engine.FindAll(name).ToList();
+            if (found.Count == 0) Console.WriteLine(name + ": not in the scene");
+            foreach (var go in found) Show(go, name);
         }
 
         static void Show(GameObject go, string path)
@@ -122,6 +122,7 @@ namespace Host
                     Canvas v => $" | Canvas{Off(v) ?? " enabled"}",
                     Animator a => $" | Animator {a.current?.name ?? "-"}" + string.Concat(a.bools.Select(p => $" {p.Key}={p.Value}"))
                         + string.Concat(a.triggers.Select(t => " " + t + "!")),
+                    Renderer r => $" | Renderer{(r.enabled ? "" : " (disabled)")} offset {r.material.mainTextureOffset}",
                     MonoBehaviour m => $" | {m.GetType().Name}{Off(m)}" + Fields(m),
                     _ => ""
                 };

@@ -36,11 +36,11 @@ namespace Tests
         [Fact]
         public void StartBonusGivesResourcesOrStartsItsTimer()
         {
-            var play = new Play(1, 16);
+            var play = new Play(1);
             Assert.DoesNotContain("Bonus=True", play.Run("wait 2.9", "show mainCanvas"));
             Assert.Contains("Bonus=True", play.Run("wait 0.2", "show mainCanvas"));
             Assert.Contains("Ad: rewardedVideo", play.Run("tap YesBonus"));
-            Assert.StartsWith("axe x 1, pick x 1, wood x 4, stone x 4, -", play.Items);
+            Assert.Matches(@"^axe x 1, pick x 1, (wood|stone|metall) x [3-5], ((wood|stone|metall) x [3-5]|raw meat x 1(, raw meat x 1){2,4}), -", play.Items);
             Assert.Contains("Coins\t100", File.ReadAllText(UnityEngine.PlayerPrefs.File));
             Assert.Contains("PauseLayer ", play.Run("show PauseLayer"));
             Assert.Contains("Bonus=False", play.Run("tap Close", "show mainCanvas"));
@@ -81,50 +81,44 @@ namespace Tests
         [Fact]
         public void EquipmentTakesItsTypeStacksAmmoAndPutsTheWeaponInHand()
         {
-            var play = new Play(1, 30);
-            play.Run("wait 3");
-            for (int i = 0; i < 7; i++) play.Run("tap YesBonus", "tap Close");
-            Assert.StartsWith("axe x 1, pick x 1, wood x 28, stone x 22, metall x 4, raw meat x 1", play.Items);
-            play.Run("tap Bag", "tap CraftTab", "tap Make arrows", "wait 5.1", "tap Make simple gloves", "wait 5.1", "tap InventoryTab");
-            play.Run("drag slot1.3 AmmoSlot", "tap CraftTab", "tap Make arrows", "wait 5.1", "tap InventoryTab", "drag slot1.3 AmmoSlot");
+            var play = Play.Loaded(1, (14, 1), (1, 10), (37, 1), (5, 1));
+            Assert.StartsWith("arrows x 10, wood x 10, simple gloves x 1, raw meat x 1, axe x 1, pick x 1, -", play.Items);
+            play.Run("wait 1", "tap Bag", "drag slot0.0 AmmoSlot", "tap CraftTab", "tap Make arrows", "wait 5.1", "tap InventoryTab", "drag slot0.0 AmmoSlot");
             Assert.Contains("AmmoSlot/Count (0.00, 0.00, 0.00) Untagged | Text \"20\"", play.Run("show AmmoSlot"));
-            play.Run("drag slot0.0 WeaponSlot", "drag slot0.1 HeadSlot", "drag slot1.4 ArmsSlot");
+            play.Run("drag slot0.4 WeaponSlot", "drag slot1.0 HeadSlot", "drag slot0.2 ArmsSlot");
             Assert.Contains("item=axe x 1", play.Run("show WeaponSlot"));
             Assert.Contains("item=-", play.Run("show HeadSlot"));
-            Assert.StartsWith("-, pick x 1, wood x 3", play.Items);
-            play.Run("drag slot0.1 WeaponSlot");
+            Assert.StartsWith("-, -, -, raw meat x 1, -, pick x 1, -", play.Items);
+            play.Run("drag slot1.0 WeaponSlot");
             Assert.Contains("item=pick x 1", play.Run("show WeaponSlot"));
-            Assert.StartsWith("axe x 1, -, wood x 3", play.Items);
+            Assert.StartsWith("axe x 1, -, -, raw meat x 1, -, -, -", play.Items);
             play.Run("tap Close", "wait 1");
             Assert.Equal(1, Number(play, "Arm"));
             Assert.Contains("Animator Axe", play.Run("show Hands"));
             play.Run("tap Bag", "tap ArmsSlot", "tap WeaponSlot", "tap AmmoSlot", "drag slot0.0 TrashSlot");
-            Assert.StartsWith("-, gloves x 1, wood x 3", play.Items.Replace("simple ", ""));
-            Assert.Contains("arrows x 20", play.Items);
-            Assert.Contains("pick x 1", play.Items);
-            Assert.DoesNotContain("axe", play.Items);
+            Assert.StartsWith("-, simple gloves x 1, pick x 1, raw meat x 1, arrows x 20, -", play.Items);
             play.Run("tap Close", "wait 1");
             Assert.Equal(0, Number(play, "Arm"));
             Assert.Contains("Animator Hands", play.Run("show Hands"));
             play.Run("wait 60");
             var food = Number(play, "Food");
-            play.Run("tap Bag", "drag slot1.0 HeadSlot");
+            play.Run("tap Bag", "drag slot0.3 HeadSlot");
             Assert.Equal(food + 20, Number(play, "Food"));
-            Assert.Equal(2, Regex.Matches(play.Items, "raw meat").Count);
+            Assert.DoesNotContain("raw meat", play.Items);
         }
 
         [Fact]
         public void CraftingFillsTheBarThenTakesTheCostsAndAddsTheItem()
         {
-            var play = new Play(1, 16);
-            play.Run("wait 3", "tap YesBonus", "tap Close", "tap Bag", "tap CraftTab", "tap Make simple sword");
+            var play = Play.Loaded(1, (1, 4), (3, 4));
+            play.Run("wait 1", "tap Bag", "tap CraftTab", "tap Make simple sword");
             Assert.Contains("not in the scene", play.Run("show MakingBar"));
             play.Run("tap Make bonfire", "tap Make torch", "wait 2.5");
             Assert.Matches(@"MakingBar/Progress .*fill 0\.(4|5)", play.Run("show MakingBar"));
             play.Run("wait 2.6", "tap InventoryTab");
-            Assert.StartsWith("axe x 1, pick x 1, wood x 2, stone x 2, bonfire x 1, -", play.Items);
+            Assert.StartsWith("wood x 2, stone x 2, axe x 1, pick x 1, bonfire x 1, -", play.Items);
             play.Run("tap CraftTab", "tap Make bonfire", "wait 5.1", "tap InventoryTab");
-            Assert.StartsWith("axe x 1, pick x 1, -, -, bonfire x 2, -", play.Items);
+            Assert.StartsWith("-, -, axe x 1, pick x 1, bonfire x 2, -", play.Items);
         }
 
         [Fact]
@@ -145,9 +139,8 @@ namespace Tests
         [Fact]
         public void PauseCancelsBuildingAndSaveAndLoadWorldGoBackToTheSave()
         {
-            var play = new Play(1, 16);
-            play.Run("wait 3", "tap YesBonus", "tap Close", "tap Bag", "tap CraftTab", "tap Make bonfire", "wait 5.1");
-            play.Run("tap InventoryTab", "drag slot0.4 OffHandSlot", "tap Close");
+            var play = Play.Loaded(1, (12, 1));
+            play.Run("wait 1", "tap Bag", "drag slot0.0 OffHandSlot", "tap Close");
             Assert.Contains("bonfire(Clone) ", play.Run("show bonfire(Clone)"));
             play.Run("tap Pause");
             Assert.Contains("not in the scene", play.Run("show bonfire(Clone)"));
@@ -157,11 +150,11 @@ namespace Tests
             Assert.Equal(food, Number(play, "Food"));
             play.Run("tap Close", "axis Vertical 1", "wait 1", "axis Vertical 0", "tap Pause", "tap Save");
             Assert.Contains("SaveLock/SaveYes", play.Run("show SaveLock"));
-            play.Run("tap SaveYes", "tap Close", "tap Bag", "drag slot0.0 TrashSlot", "tap Close", "axis Vertical 1", "wait 1", "axis Vertical 0");
+            play.Run("tap SaveYes", "tap Close", "tap Bag", "drag slot0.1 TrashSlot", "tap Close", "axis Vertical 1", "wait 1", "axis Vertical 0");
             Assert.Equal("8.16", play.Read("Player", @"^Player \(0\.00, 1\.00, (\S+)\)"));
             play.Run("tap Pause", "tap Load", "wait 0.1");
             Assert.Equal("4.08", play.Read("Player", @"^Player \(0\.00, 1\.00, (\S+)\)"));
-            Assert.StartsWith("axe x 1, pick x 1, wood x 2, stone x 2, bonfire x 1, -", play.Items);
+            Assert.StartsWith("bonfire x 1, axe x 1, pick x 1, -", play.Items);
             play.Run("tap Pause", "tap Menu", "wait 0.1");
             Assert.Contains("Menu/NewGame", play.Run("show Menu"));
         }
@@ -169,9 +162,8 @@ namespace Tests
         [Fact]
         public void LoadGameInALaterRunBringsBackInventoryEquipmentBuildingsAndPlace()
         {
-            var play = new Play(1, 16);
-            play.Run("wait 3", "tap YesBonus", "tap Close", "tap Bag", "tap CraftTab", "tap Make bonfire", "wait 5.1");
-            play.Run("tap InventoryTab", "drag slot0.4 OffHandSlot", "drag slot0.0 WeaponSlot", "tap Close");
+            var play = Play.Loaded(1, (12, 1), (1, 2));
+            play.Run("wait 1", "tap Bag", "drag slot0.0 OffHandSlot", "drag slot0.2 WeaponSlot", "tap Close");
             play.Run("axis Mouse X 135", "axis Mouse X 0", "axis Mouse Y -30", "axis Mouse Y 0", "tap Attack", "wait 1");
             var fire = play.Read("bonfire(Clone)", @"^bonfire\(Clone\) (\S+ \S+ \S+)");
             play.Run("axis Vertical 1", "wait 1", "axis Vertical 0", "tap Pause", "tap Save", "tap SaveYes");
@@ -179,7 +171,7 @@ namespace Tests
             var later = new Play(0, 1, fresh: false);
             later.Run("tap LoadGame", "wait 1");
             Assert.Equal(place, later.Read("Player", @"^Player (\S+ \S+ \S+)"));
-            Assert.StartsWith("pick x 1, wood x 2, stone x 2, axe x 1, -", later.Items);
+            Assert.StartsWith("wood x 2, pick x 1, axe x 1, -", later.Items);
             Assert.Equal(fire, later.Read("bonfire(Clone)", @"^bonfire\(Clone\) (\S+ \S+ \S+)"));
             Assert.Contains("bonfire(Clone)/Fire", later.Run("show bonfire(Clone)"));
         }

@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Host;
 using Xunit;
@@ -20,6 +22,45 @@ namespace Tests
             if (fresh) File.Delete(UnityEngine.PlayerPrefs.File);
             UnityEngine.Random.InitState(seed);
             Game = Capture(() => new Interpreter(scene));
+        }
+
+        /// <summary>Scene 1 loaded from the save of an earlier run that holds these items (id, how many were added).</summary>
+        public static Play Loaded(int seed, params (int id, int adds)[] items)
+        {
+            File.Delete(UnityEngine.PlayerPrefs.File);
+            UnityEngine.PlayerPrefs.SetInt("Load", 1);
+            UnityEngine.PlayerPrefs.SetFloat("playerPos.y", 1);
+            for (int i = 0; i < 8; i++) UnityEngine.PlayerPrefs.SetInt("item_id_amo" + i, -1);
+            for (int i = 0; i < items.Length; i++)
+            {
+                UnityEngine.PlayerPrefs.SetInt("item_id" + i, items[i].id);
+                UnityEngine.PlayerPrefs.SetInt("value_id" + i, items[i].adds);
+            }
+            return new Play(1, seed, fresh: false);
+        }
+
+        /// <summary>The position (or, with "turned", the rotation) of the first object "show NAME" prints.</summary>
+        public float[] Vector(string name, string what = "")
+        {
+            var m = Regex.Match(Run("show " + name), "^" + Regex.Escape(name) + @" .*?" + what + @"\((\S+), (\S+), (\S+)\)");
+            return m.Success ? m.Groups.Cast<Group>().Skip(1).Select(g => float.Parse(g.Value, CultureInfo.InvariantCulture)).ToArray() : new float[3];
+        }
+
+        /// <summary>Turns and tilts the player's view onto the centre of the object of that name.</summary>
+        public void Aim(string target)
+        {
+            float[] eye = Vector("MainCamera"), to = Vector(target), now = Vector("MainCamera", "turned ");
+            double dx = to[0] - eye[0], dy = to[1] - eye[1], dz = to[2] - eye[2];
+            double yaw = Math.Atan2(dx, dz) * 180 / Math.PI, pitch = Math.Atan2(-dy, Math.Sqrt(dx * dx + dz * dz)) * 180 / Math.PI;
+            double turn = ((yaw - now[1]) % 360 + 540) % 360 - 180, tilt = (now[0] > 180 ? now[0] - 360 : now[0]) - pitch;
+            Run(FormattableString.Invariant($"axis Mouse X {turn}"), "axis Mouse X 0", FormattableString.Invariant($"axis Mouse Y {tilt}"), "axis Mouse Y 0");
+        }
+
+        /// <summary>The inventory slot (slotR.C) that holds the first stack of that item.</summary>
+        public string Slot(string item)
+        {
+            var i = Items.Split(", ").ToList().FindIndex(s => s.StartsWith(item + " x "));
+            return $"slot{i / 5}.{i % 5}";
         }
 
         /// <summary>Runs the lines and returns what they printed.</summary>

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-public class DropBox : MonoBehaviour, IPointerDownHandler {
+public class DropBox : MonoBehaviour, IDropHandler {
 
     InventoryController inventory;
 
@@ -11,7 +11,7 @@ public class DropBox : MonoBehaviour, IPointerDownHandler {
 	
 	}
 
-    public void OnPointerDown(PointerEventData data)
+    public void OnDrop(PointerEventData data)
     {
         if (inventory.draggingItem == true)
         {

@@ -29,6 +29,7 @@ public class Item {
         itemValue = value;
         itemType = type;
         itemIcon = Resources.Load<Sprite>("" + name);
+        itemModel = Resources.Load<GameObject>("" + name);
         wood = woodPrice;
         stone = stonePrice;
         metall = metallPrice;
