@@ -272,11 +272,11 @@ namespace Host
             var collider = go.AddComponent<BoxCollider>();
             collider.enabled = false;
             go.AddComponent<SavedObject>().objectID = index;
-            GameObject Snap(string tag, Vector3 at, Vector3 scale, float turn = 0)
+            GameObject Snap(string tag, Vector3 at, Vector3 scale, Quaternion turn)
             {
-                var snap = Solid(tag, go.transform, at, scale, tag);
+                var snap = Solid(tag + go.transform.childCount, go.transform, at, scale, tag);
                 snap.GetComponent<Collider>().isTrigger = true;
-                snap.transform.rotation = Quaternion.Euler(0, turn, 0);
+                snap.transform.rotation = turn;
                 return snap;
             }
             switch (name)
@@ -287,14 +287,14 @@ namespace Host
                     for (int side = 0; side < 4; side++)
                     {
                         var out1 = Quaternion.Euler(0, 90 * side, 0) * Vector3.forward;
-                        Snap("Base", out1 * 1.8f + Vector3.up * 0.2f, new Vector3(4, 0.2f, 0.4f), 90 * side);
-                        Snap("BaseAdd", out1 * 4, new Vector3(0.4f, 0.4f, 0.4f), 90 * side);
+                        Snap("Base", out1 * 1.8f + Vector3.up * 0.2f, new Vector3(4, 0.2f, 0.4f), Quaternion.Euler(0, 90 * side, 0));
+                        Snap("BaseAdd", out1 * 4, new Vector3(0.4f, 0.4f, 0.4f), flat);
                     }
                     break;
                 case "wall": case "wall with window": case "wall with door":
                     go.transform.localScale = new Vector3(4, 3, 0.3f);
-                    Snap("Roof", new Vector3(0, 1.7f, 0), new Vector3(4, 0.4f, 0.4f));
-                    if (name == "wall with door") Snap("Door", new Vector3(1.2f, -0.5f, 0), new Vector3(1, 2, 0.5f));
+                    Snap("Roof", new Vector3(0, 1.7f, 0), new Vector3(4, 0.4f, 0.4f), Quaternion.identity);
+                    if (name == "wall with door") Snap("Door", new Vector3(1.2f, -0.5f, 0), new Vector3(1, 2, 0.5f), Quaternion.identity);
                     break;
                 case "door": go.transform.localScale = new Vector3(1, 2, 0.1f); break;
                 case "roof": go.transform.localScale = new Vector3(4, 0.2f, 4); break;

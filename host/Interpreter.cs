@@ -19,6 +19,7 @@ namespace Host
             Engine.SceneBuilder = Scenes.Build;
             Engine.quit = false;
             Time.timeScale = 1;
+            foreach (var axis in new[] { "Horizontal", "Vertical", "Mouse X", "Mouse Y", "Jump" }) CrossPlatformInputManager.SetAxisValue(axis, 0);
             Engine.LoadScene(scene);
         }
 

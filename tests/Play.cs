@@ -49,11 +49,27 @@ namespace Tests
         /// <summary>Turns and tilts the player's view onto the centre of the object of that name.</summary>
         public void Aim(string target)
         {
-            float[] eye = Vector("MainCamera"), to = Vector(target), now = Vector("MainCamera", "turned ");
+            float[] eye = Vector("MainCamera"), to = Vector(target);
             double dx = to[0] - eye[0], dy = to[1] - eye[1], dz = to[2] - eye[2];
-            double yaw = Math.Atan2(dx, dz) * 180 / Math.PI, pitch = Math.Atan2(-dy, Math.Sqrt(dx * dx + dz * dz)) * 180 / Math.PI;
+            Look(Math.Atan2(dx, dz) * 180 / Math.PI, Math.Atan2(-dy, Math.Sqrt(dx * dx + dz * dz)) * 180 / Math.PI);
+        }
+
+        /// <summary>Turns the player to a heading (degrees from north, clockwise) and the view to a pitch (degrees down).</summary>
+        public void Look(double yaw, double pitch)
+        {
+            var now = Vector("MainCamera", "turned ");
             double turn = ((yaw - now[1]) % 360 + 540) % 360 - 180, tilt = (now[0] > 180 ? now[0] - 360 : now[0]) - pitch;
             Run(FormattableString.Invariant($"axis Mouse X {turn}"), "axis Mouse X 0", FormattableString.Invariant($"axis Mouse Y {tilt}"), "axis Mouse Y 0");
+        }
+
+        /// <summary>Walks the player to the point (x, z) on the ground, and leaves it facing that way.</summary>
+        public void Walk(double x, double z)
+        {
+            var at = Vector("Player");
+            double dx = x - at[0], dz = z - at[2];
+            Look(Math.Atan2(dx, dz) * 180 / Math.PI, 0);
+            var seconds = Math.Sqrt(dx * dx + dz * dz) / 4 - 0.02;
+            if (seconds > 0) Run("axis Vertical 1", FormattableString.Invariant($"wait {seconds:0.00}"), "axis Vertical 0");
         }
 
         /// <summary>The inventory slot (slotR.C) that holds the first stack of that item.</summary>
