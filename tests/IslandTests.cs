@@ -31,7 +31,7 @@ namespace Tests
             Assert.Contains("CookCover ", play.Run("show CookCover"));
             play.Walk(0, -2.4);
             play.Run("tap Cook");
-            Assert.Equal(1, Regex.Matches(play.Items, "raw meat").Count);
+            Assert.Single(Regex.Matches(play.Items, "raw meat"));
             Assert.DoesNotContain("grilled meat", play.Run("wait 4.9", "show Inventory"));
             Assert.Contains("grilled meat x 1", play.Run("wait 0.2", "show Inventory"));
         }
