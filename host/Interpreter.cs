@@ -118,7 +118,7 @@ namespace Host
                 line += c switch
                 {
                     Text t => $" | Text{Off(t)} \"{t.text}\"",
-                    Image i => $" | Image{Off(i)} {i.sprite?.name ?? "-"} fill {i.fillAmount:0.00}" + (i.color.Equals(Color.white) ? "" : " " + i.color),
+                    Image i => $" | Image{Off(i)} {i.sprite?.name ?? "-"}" + (i.sprite?.texture == null ? "" : $" {i.sprite.texture.width}x{i.sprite.texture.height}") + $" fill {i.fillAmount:0.00}" + (i.color.Equals(Color.white) ? "" : " " + i.color),
                     Button b => $" | Button{Off(b) ?? " enabled"}",
                     Canvas v => $" | Canvas{Off(v) ?? " enabled"}",
                     Animator a => $" | Animator {a.current?.name ?? "-"}" + string.Concat(a.bools.Select(p => $" {p.Key}={p.Value}"))

@@ -83,7 +83,19 @@ namespace Host
             Btn("Exit", canvas.transform, menu.ExitGame);
             Btn("MoreApps", canvas.transform, menu.MoreApps);
             Btn("Review", canvas.transform, menu.ReviewApp);
+
+            // The cross-promotion banner, from the banner server's stand-in on this machine (README: stubs/banners).
+            var banner = Btn("Banner", null, null);
+            var promo = banner.gameObject.AddComponent<gBanner>();
+            banner.onClick.AddListener(promo.BtnBanner);
+            banner.gameObject.AddComponent<Canvas>().enabled = false;
+            promo.bannerServerURL = $"http://127.0.0.1:{BannerPort}/banners/";
+            promo.showOnStart = true;
+            promo.uiBannerImg = banner.GetComponent<Image>();
         }
+
+        /// <summary>The port of the banner server (python3 -m http.server, serving stubs/).</summary>
+        public const int BannerPort = 8642;
 
         static void CarQuiz()
         {

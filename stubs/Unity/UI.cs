@@ -32,8 +32,11 @@ namespace UnityEngine
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
         readonly Task<byte[]> fetch;
 
+        readonly string url;
+
         public WWW(string url)
         {
+            this.url = url;
             fetch = Task.Run(async () =>
             {
                 try { return await client.GetByteArrayAsync(url); }
@@ -41,7 +44,8 @@ namespace UnityEngine
             });
         }
 
-        public bool isDone => fetch.IsCompleted;
+        /// <summary>The host's frames keep no wall-clock pace, so a fetch is done by the frame that asks (within its timeout).</summary>
+        public bool isDone => fetch.Wait(TimeSpan.FromSeconds(6));
         public string text => System.Text.Encoding.UTF8.GetString(fetch.Result);
 
         /// <summary>The fetched PNG's size, read from its header.</summary>
@@ -51,7 +55,7 @@ namespace UnityEngine
             {
                 var b = fetch.Result;
                 int Int(int at) => b.Length < at + 4 ? 0 : b[at] << 24 | b[at + 1] << 16 | b[at + 2] << 8 | b[at + 3];
-                return new Texture2D { width = Int(16), height = Int(20), name = "www" };
+                return new Texture2D { width = Int(16), height = Int(20), name = url.Substring(url.LastIndexOf('/') + 1) };
             }
         }
     }

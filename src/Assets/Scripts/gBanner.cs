@@ -9,7 +9,7 @@ using UnityEngine.EventSystems;
 
 public class gBanner : MonoBehaviour {
 
-	private string bannerServerURL = "http://203.0.113.10/banners/";
+	public string bannerServerURL = "http://203.0.113.10/banners/";
 
 	protected string bannerAppURL=string.Empty;
 
