@@ -2,7 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Net.Http;
-using System.Threading;
+using System.Threading.Tasks;
 using Host;
 using Xunit;
 
@@ -12,7 +12,7 @@ namespace Tests
     public class BannerTests
     {
         [Fact]
-        public void TheServedBannerShowsAndOpensItsUrl()
+        public async Task TheServedBannerShowsAndOpensItsUrl()
         {
             var stubs = AppContext.BaseDirectory;
             while (!Directory.Exists(Path.Combine(stubs, "stubs", "banners"))) stubs = Path.GetDirectoryName(stubs.TrimEnd('/'));
@@ -23,8 +23,8 @@ namespace Tests
                 using var client = new HttpClient();
                 for (int i = 0; i < 50; i++)
                 {
-                    try { client.GetStringAsync($"http://127.0.0.1:{Scenes.BannerPort}/banners/override_Default.txt").Wait(); break; }
-                    catch (AggregateException) { Thread.Sleep(100); }
+                    try { await client.GetStringAsync($"http://127.0.0.1:{Scenes.BannerPort}/banners/override_Default.txt"); break; }
+                    catch (HttpRequestException) { await Task.Delay(100); }
                 }
                 var play = new Play(0);
                 var banner = play.Run("wait 1", "show Banner");

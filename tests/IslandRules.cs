@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using Xunit;
 
 namespace Tests
@@ -7,27 +6,24 @@ namespace Tests
     /// <summary>The rules the island's jobs rest on: hits, beast types, ammo, where a building may stand.</summary>
     public class IslandRules
     {
-        static float Field(Play play, string name, string field) =>
-            float.Parse(play.Read(name, field + @"=(-?[\d.]+)"), CultureInfo.InvariantCulture);
-
         [Fact]
         public void MeleeHitsNeedTheRightToolAndReach()
         {
             var play = new Play(1);
             play.Run("wait 1");
-            IslandTests.Hold(play, "pick", "WeaponSlot");
+            play.Hold("pick", "WeaponSlot");
             play.Run("tap Attack", "wait 0.2");
-            Assert.Equal(100, Field(play, "Tree", "resHealth"));
-            IslandTests.Hold(play, "axe", "WeaponSlot");
+            Assert.Equal(100, play.Field("Tree", "resHealth"));
+            play.Hold("axe", "WeaponSlot");
             play.Look(270, 0);
             play.Run("tap Attack", "wait 0.2");
-            Assert.Equal(100, Field(play, "Ore", "resHealth"));
+            Assert.Equal(100, play.Field("Ore", "resHealth"));
             play.Aim("Deer");
             play.Run("tap Attack", "wait 0.2");
-            Assert.Equal(100, Field(play, "Deer", "currHp"));
+            Assert.Equal(100, play.Field("Deer", "currHp"));
             play.Aim("Boar");
             play.Run("tap Attack", "wait 0.2");
-            Assert.Equal(75, Field(play, "Boar", "currHp"));
+            Assert.Equal(75, play.Field("Boar", "currHp"));
         }
 
         [Fact]
@@ -35,9 +31,9 @@ namespace Tests
         {
             var play = new Play(1);
             play.Run("wait 1");
-            var damage = Field(play, "Boar", "Damage");
+            var damage = play.Field("Boar", "Damage");
             Assert.InRange(damage, 6, 12);
-            Assert.InRange(Field(play, "Deer", "Damage"), 9, 16);
+            Assert.InRange(play.Field("Deer", "Damage"), 9, 16);
             var boar = play.Vector("Boar");
             play.Walk(boar[0] + 1.5, boar[2]);
             play.Run("wait 2");
@@ -54,7 +50,7 @@ namespace Tests
             play.Run("wait 1", "tap Bag", $"drag {play.Slot("bow")} WeaponSlot", $"drag {play.Slot("bolts")} AmmoSlot", "tap Close", "wait 1", "tap Attack", "wait 1");
             Assert.Contains("not in the scene", play.Run("show Arrow(Clone)"));
             Assert.Contains("item=bolts x 10", play.Run("show AmmoSlot"));
-            IslandTests.Hold(play, "crossbow", "WeaponSlot");
+            play.Hold("crossbow", "WeaponSlot");
             play.Run("tap Attack", "wait 0.6");
             Assert.Equal("9", play.Read("AmoText", "\"(\\d+)\""));
             Assert.Contains("not in the scene", play.Run("show Arrow(Clone)"));
@@ -68,11 +64,10 @@ namespace Tests
         public void BuildPreviewSnapsWhereEachPieceMayStand()
         {
             var play = Play.Loaded(1, (17, 2), (18, 1), (20, 1), (21, 1), (22, 1), (32, 1));
-            void Hold(string item) => IslandTests.Hold(play, item);
             string Build() => play.Run("wait 0.1", "show Attack", "tap Attack", "wait 0.1");
             play.Run("wait 1");
             play.Walk(-30, 30);
-            Hold("base");
+            play.Hold("base");
             play.Look(180, 30);
             Assert.Contains("green", Build());
             var first = play.Vector("base(Clone)");
@@ -83,13 +78,13 @@ namespace Tests
             foreach (var (item, snap) in new[] { ("wall", "base(Clone)/Base6"), ("wall with door", "base(Clone)/Base2"),
                 ("door", "wall with door(Clone)/Door1"), ("roof", "wall(Clone)/Roof0") })
             {
-                Hold(item);
+                play.Hold(item);
                 play.Look(0, 30);
                 Assert.Contains("red | Button (disabled)", play.Run("show Attack"));
                 play.Aim(snap);
                 Assert.Contains("green", Build());
             }
-            Hold("raft");
+            play.Hold("raft");
             Assert.Contains("red", play.Run("show Attack"));
             play.Walk(8, -3);
             play.Look(180, 20);

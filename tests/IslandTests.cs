@@ -7,20 +7,14 @@ namespace Tests
     /// <summary>The island's world: gathering, hunting, beasts, building, doors, ship, cooking, drop, ambient.</summary>
     public class IslandTests
     {
-        static float Field(Play play, string name, string field) =>
-            float.Parse(play.Read(name, field + @"=(-?[\d.]+)"), CultureInfo.InvariantCulture);
-
         static float Distance(float[] a, float[] b) => (float)System.Math.Sqrt((a[0] - b[0]) * (a[0] - b[0]) + (a[2] - b[2]) * (a[2] - b[2]));
-
-        internal static void Hold(Play play, string item, string slot = "OffHandSlot") =>
-            play.Run("tap Bag", $"drag {play.Slot(item)} {slot}", "tap Close", "wait 1");
 
         [Fact]
         public void CookingNeedsABurningBonfireUnderfoot()
         {
             var play = Play.Loaded(1, (12, 1), (5, 2));
             play.Run("wait 1");
-            Hold(play, "bonfire");
+            play.Hold("bonfire");
             play.Look(180, 30);
             play.Run("tap Attack", "wait 0.1");
             Assert.Contains("bonfire(Clone)/Fire", play.Run("show bonfire(Clone)"));
@@ -41,27 +35,27 @@ namespace Tests
         {
             var play = new Play(1);
             play.Run("wait 1");
-            Hold(play, "axe", "WeaponSlot");
+            play.Hold("axe", "WeaponSlot");
             play.Look(90, 0);
             play.Run("tap Attack", "wait 0.2");
-            Assert.Equal(100, Field(play, "Rock", "resHealth"));
+            Assert.Equal(100, play.Field("Rock", "resHealth"));
             play.Look(0, 0);
             play.Run("axis Vertical -1", "wait 0.1", "axis Vertical 0", "tap Attack", "wait 0.2");
-            Assert.Equal(100, Field(play, "Tree", "resHealth"));
+            Assert.Equal(100, play.Field("Tree", "resHealth"));
             play.Run("axis Vertical 1", "wait 0.1", "axis Vertical 0", "tap Attack", "wait 0.2");
-            Assert.Equal(75, Field(play, "Tree", "resHealth"));
+            Assert.Equal(75, play.Field("Tree", "resHealth"));
             Assert.Contains("ProgressBar/Progress", play.Run("show ProgressBar"));
             Assert.Contains("not in the scene", play.Run("wait 3", "show ProgressBar"));
-            var yields = Field(play, "Tree", "resCount");
+            var yields = play.Field("Tree", "resCount");
             play.Run("tap Attack", "wait 0.2", "tap Attack", "wait 0.2", "tap Attack", "wait 0.2");
-            Assert.Equal(100, Field(play, "Tree", "resHealth"));
-            Assert.Equal(yields - 1, Field(play, "Tree", "resCount"));
+            Assert.Equal(100, play.Field("Tree", "resHealth"));
+            Assert.Equal(yields - 1, play.Field("Tree", "resCount"));
             Assert.Matches("wood x [1-4]", play.Items);
             for (int hit = 0; hit < 30 && !play.Run("show Tree").StartsWith("Tree (0.00, 1.50, 2.20)") == false; hit++) play.Run("tap Attack", "wait 0.2");
             Assert.DoesNotContain("Tree (0.00, 1.50, 2.20)", play.Run("show Tree"));
             var wood = int.Parse(play.Read("Inventory", @"wood x (\d+)"));
             Assert.InRange(wood, yields, 4 * yields);
-            Hold(play, "pick", "WeaponSlot");
+            play.Hold("pick", "WeaponSlot");
             foreach (var (yaw, rock, gives) in new[] { (90, "Rock", "stone"), (270, "Ore", "metall") })
             {
                 play.Look(yaw, 0);
@@ -80,7 +74,7 @@ namespace Tests
                 play.Aim("Boar");
                 play.Run("tap Attack", "wait 0.3");
             }
-            Assert.Equal(0, Field(play, "Boar", "currHp"));
+            Assert.Equal(0, play.Field("Boar", "currHp"));
             Assert.Contains("deadTrigger=True", play.Run("show Boar"));
             Assert.Contains("Loot ", play.Run("show Loot"));
             play.Run("tap Loot", "wait 0.1");
@@ -96,7 +90,7 @@ namespace Tests
             Assert.Contains("Animator Bow", play.Run("show Hands"));
             play.Aim("Boar");
             play.Run("tap Attack", "wait 0.2");
-            Assert.Equal(70, Field(play, "Boar", "currHp"));
+            Assert.Equal(70, play.Field("Boar", "currHp"));
             Assert.Contains("not in the scene", play.Run("show Arrow(Clone)"));
             Assert.Equal("9", play.Read("AmoText", "\"(\\d+)\""));
             play.Look(0, 0);
@@ -135,7 +129,7 @@ namespace Tests
             Assert.InRange(Distance(running, ran), 0.09, 0.11);
             Approach(play, "Wolf");
             Assert.InRange(Distance(play.Vector("Wolf"), play.Vector("Player")), 5, 15);
-            var damage = Field(play, "Wolf", "Damage");
+            var damage = play.Field("Wolf", "Damage");
             Assert.InRange(damage, 9, 16);
             int Hp() => int.Parse(play.Read("HP", @"HP: (\d+)"));
             var hp = Hp();
@@ -162,14 +156,15 @@ namespace Tests
         {
             var play = new Play(1);
             play.Run("wait 1");
-            Assert.Equal(6, Field(play, "Spawner", "beastCount"));
+            Assert.Equal(6, play.Field("Spawner", "beastCount"));
             var spawned = Regex.Matches(play.Run("show Deer(Clone)", "show Boar(Clone)", "show Wolf(Clone)"), @"^\w+\(Clone\) \((\S+), \S+, (\S+)\)", RegexOptions.Multiline);
             Assert.True(spawned.Count == 3, "three beasts were spawned");
             foreach (Match m in spawned)
                 Assert.True(Distance(new[] { float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture), 0, float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture) }, new float[3]) > 25);
-            for (int press = 0; press < 20 && Field(play, "Spawner", "beastCount") == 6; press++) play.Run("key C");
-            Assert.Equal(7, Field(play, "Spawner", "beastCount"));
-            Assert.Equal(7, Field(play, "Spawner", "beastCount"));
+            for (int press = 0; press < 20 && play.Field("Spawner", "beastCount") == 6; press++) play.Run("key C");
+            Assert.Equal(7, play.Field("Spawner", "beastCount"));
+            play.Run("wait 1");
+            Assert.Equal(7, play.Field("Spawner", "beastCount"));
         }
 
         [Fact]
@@ -177,7 +172,7 @@ namespace Tests
         {
             var play = Play.Loaded(1, (17, 2), (12, 1));
             play.Run("wait 1");
-            Hold(play, "base");
+            play.Hold("base");
             Assert.Contains("red | Button (disabled)", play.Run("show Attack"));
             play.Look(180, 30);
             Assert.Contains("green | Button enabled", play.Run("show Attack"));
@@ -191,7 +186,7 @@ namespace Tests
             Assert.Single(Regex.Matches(play.Run("show base(Clone)"), @"^base\(Clone\) ", RegexOptions.Multiline));
             play.Run("tap Destroy", "wait 0.1");
             Assert.Contains("not in the scene", play.Run("show base(Clone)"));
-            Hold(play, "bonfire");
+            play.Hold("bonfire");
             Assert.DoesNotContain("bonfire(Clone)/Fire", play.Run("show bonfire(Clone)"));
             play.Run("tap Attack", "wait 0.1");
             Assert.Contains("bonfire(Clone)/Fire", play.Run("show bonfire(Clone)"));
@@ -265,9 +260,9 @@ namespace Tests
         {
             var play = new Play(1);
             play.Run("wait 1");
-            Hold(play, "axe", "WeaponSlot");
+            play.Hold("axe", "WeaponSlot");
             Assert.Contains("kek", play.Run("tap test"));
-            Assert.Equal(75, Field(play, "Tree", "resHealth"));
+            Assert.Equal(75, play.Field("Tree", "resHealth"));
         }
     }
 }

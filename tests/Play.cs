@@ -72,6 +72,13 @@ namespace Tests
             if (seconds > 0) Run("axis Vertical 1", FormattableString.Invariant($"wait {seconds:0.00}"), "axis Vertical 0");
         }
 
+        /// <summary>A number that "show NAME" prints as field=value.</summary>
+        public float Field(string name, string field) =>
+            float.Parse(Read(name, field + @"=(-?[\d.]+)"), CultureInfo.InvariantCulture);
+
+        /// <summary>Equips the item from the bag (on the off-hand slot unless another is named) and closes the bag.</summary>
+        public void Hold(string item, string slot = "OffHandSlot") => Run("tap Bag", $"drag {Slot(item)} {slot}", "tap Close", "wait 1");
+
         /// <summary>The inventory slot (slotR.C) that holds the first stack of that item.</summary>
         public string Slot(string item)
         {
