@@ -24,11 +24,11 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public List<AnimatorState> states = new List<AnimatorState>();
-        public readonly SortedDictionary<string, bool> bools = new SortedDictionary<string, bool>();
-        public readonly SortedSet<string> triggers = new SortedSet<string>();
-        public AnimatorState current;
-        AnimatorState cameFrom;
-        int enteredFrame;
+        [System.NonSerialized] public readonly SortedDictionary<string, bool> bools = new SortedDictionary<string, bool>();
+        [System.NonSerialized] public readonly SortedSet<string> triggers = new SortedSet<string>();
+        [System.NonSerialized] public AnimatorState current;
+        [System.NonSerialized] AnimatorState cameFrom;
+        [System.NonSerialized] int enteredFrame;
 
         public void SetBool(string name, bool value) => bools[name] = value;
         public void SetTrigger(string name) => triggers.Add(name);

@@ -10,6 +10,7 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip) { }
     }
 
+    [System.Serializable]
     public class Material
     {
         public Vector2 mainTextureOffset;

@@ -292,7 +292,6 @@ namespace UnityEngine
 
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value.x, value.y, value.z); }
         public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 right => rotation * Vector3.right;
         public int childCount => children.Count;
         public Transform GetChild(int i) => children[i];
         public void Translate(Vector3 v) => position += rotation * v;

@@ -77,7 +77,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point, normal;
-        public float distance;
         public Collider collider;
         public Transform transform => collider.transform;
     }
@@ -101,7 +100,7 @@ namespace UnityEngine
                     if (c is Collider col && g != skip && (skip == null || !col.isTrigger) && col.Live && col.Enter(origin, dir) is var (t, n) && t <= best)
                     {
                         best = t;
-                        hit = new RaycastHit { point = origin + dir * t, normal = n, distance = t, collider = col };
+                        hit = new RaycastHit { point = origin + dir * t, normal = n, collider = col };
                     }
             return hit.collider != null;
         }
