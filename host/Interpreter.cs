@@ -54,7 +54,7 @@ namespace Host
         /// <summary>The active object of that name or path that a finger can reach: under enabled canvases only.</summary>
         static GameObject Reach(string name)
         {
-            var go = Engine.FindAll(name).FirstOrDefault(g => g.GetComponentsInParent<Canvas>().Any() && g.GetComponentsInParent<Canvas>().All(c => c.enabled));
+            var go = Engine.FindAll(name).FirstOrDefault(g => g.GetComponentsInParent<Canvas>() is var canvases && canvases.Any() && canvases.All(c => c.enabled));
             if (go == null) Console.WriteLine(name + ": nothing to touch");
             return go;
         }

@@ -79,9 +79,7 @@ namespace UnityEngine
         public int layer;
         public Transform transform { get; private set; }
 
-        public GameObject(string name) : this(name, true) { }
-
-        GameObject(string name, bool _)
+        public GameObject(string name)
         {
             this.name = name;
             transform = new Transform();
@@ -119,8 +117,8 @@ namespace UnityEngine
                     && f.FieldType != typeof(string) && !f.FieldType.IsArray && f.FieldType.GetConstructor(Type.EmptyTypes) != null)
                     f.SetValue(c, Activator.CreateInstance(f.FieldType));
             Attach(c);
-            if (c is MonoBehaviour m && prefab) Engine.Leave(m);
-            if (!prefab && c is MonoBehaviour) Engine.Awaken(this, false);
+            if (prefab) Engine.Leave(c);
+            else if (c is MonoBehaviour) Engine.Awaken(this, false);
             return c;
         }
 
@@ -142,12 +140,7 @@ namespace UnityEngine
             return all.ToArray();
         }
         public T GetComponentInChildren<T>() => Tree().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).FirstOrDefault();
-        public T GetComponentInParent<T>()
-        {
-            for (var t = transform; t != null; t = t.parent)
-                foreach (var c in t.gameObject.components.OfType<T>()) return c;
-            return default;
-        }
+        public T GetComponentInParent<T>() => GetComponentsInParent<T>().FirstOrDefault();
 
         /// <summary>This object and all below it, depth first.</summary>
         internal IEnumerable<GameObject> Tree()
@@ -166,7 +159,7 @@ namespace UnityEngine
 
         internal GameObject CloneTree(Dictionary<object, object> map, Transform parent)
         {
-            var copy = new GameObject(name + (parent == null ? "(Clone)" : ""), true) { tag = tag, layer = layer, active = active };
+            var copy = new GameObject(name + (parent == null ? "(Clone)" : "")) { tag = tag, layer = layer, active = active };
             map[this] = copy;
             if (transform is RectTransform) copy.ReplaceTransform(new RectTransform());
             map[transform] = copy.transform;
