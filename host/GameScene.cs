@@ -81,6 +81,7 @@ namespace Host
 
             for (int r = 6; r < items.Count; r++)
             {
+                if (items[r] == "grilled meat") continue; // made by Cook only
                 int recipe = r - 6;
                 Btn("Make " + items[r], craftLayer.transform, () => craft.MakingButt(recipe));
             }
@@ -104,8 +105,9 @@ namespace Host
             var destroy = Btn("Destroy", hud, () => player.DestroyObject(), false);
             var ship = Btn("Board", hud, () => player.ShipOffOn(), false);
             var loot = Btn("Loot", hud, () => player.LootBtn(), false);
-            Btn("Cook", hud, craft.MakingMeat);
+            var cook = Btn("Cook", hud, craft.MakingMeat);
             var cookCover = Img("CookCover", hud);
+            cook.gameObject.AddComponent<CoveredBy>().cover = cookCover.gameObject;
             var center = Img("Center", hud, null, false);
             var progressBar = UI("ProgressBar", hud, false);
             var progress = Img("Progress", progressBar.transform);
@@ -115,13 +117,15 @@ namespace Host
             debug.GetComponent<Button>().onClick.AddListener(debug.Attack);
 
             ui.closer = Img("Closer", hud).gameObject;
-            Btn("TakeBonus", hud, ui.TakeBonus);
+            var takeBonus = Btn("TakeBonus", hud, ui.TakeBonus, false);
             ui.TimerImg = Img("Timer", hud, null, false);
             ui.TimerImgObj = ui.TimerImg.gameObject;
-            var bonus = UI("BonusPanel", hud);
+            var bonus = UI("BonusPanel", hud, false);
             Btn("YesBonus", bonus.transform, ui.YesBonus);
             Btn("NoBonus", bonus.transform, ui.NoBonus);
-            var death = UI("DeathPanel", hud);
+            var death = UI("DeathPanel", hud, false);
+            var clip = canvas.gameObject.AddComponent<HudAnimation>();
+            (clip.anim, clip.offer, clip.death, clip.bonusButton) = (uiAnim, bonus, death, takeBonus.gameObject);
             Btn("Continue", death.transform, () => player.WantContinue());
             Btn("ResNo", death.transform, ui.ResNo);
 
@@ -296,7 +300,15 @@ namespace Host
                     Snap("Roof", new Vector3(0, 1.7f, 0), new Vector3(4, 0.4f, 0.4f), Quaternion.identity);
                     if (name == "wall with door") Snap("Door", new Vector3(1.2f, -0.5f, 0), new Vector3(1, 2, 0.5f), Quaternion.identity);
                     break;
-                case "door": go.transform.localScale = new Vector3(1, 2, 0.1f); break;
+                case "door": // as the house door, its trigger turned on once built (AddFire turns on child 0)
+                    go.transform.localScale = new Vector3(1, 2, 0.1f);
+                    go.AddComponent<Animator>();
+                    go.AddComponent<Door>();
+                    go.AddComponent<AddFire>();
+                    var trigger = Solid("DoorTrigger", go.transform, default, new Vector3(1.2f, 2.2f, 1.2f), "DoorTrigger");
+                    trigger.GetComponent<Collider>().isTrigger = true;
+                    trigger.SetActive(false);
+                    break;
                 case "roof": go.transform.localScale = new Vector3(4, 0.2f, 4); break;
                 case "raft": case "boat": case "ship":
                     go.layer = name == "ship" ? 16 : 14;
@@ -366,5 +378,28 @@ namespace Host
             var clouds = Obj("Clouds");
             foreach (var z in new[] { -300, 300, 790 }) Obj("Cloud", clouds.transform, new Vector3(z / 10, 60, z)).AddComponent<SkyEngine>();
         }
+    }
+
+    /// <summary>What the HUD's animation shows in Unity: the bonus offer while Bonus holds, the death screen while Die
+    /// holds, and the bonus button from TimeRdy until the bonus is offered again.</summary>
+    public class HudAnimation : MonoBehaviour
+    {
+        public Animator anim;
+        public GameObject offer, death, bonusButton;
+
+        void Update()
+        {
+            bool Holds(string name) => anim.bools.TryGetValue(name, out var on) && on;
+            if (anim.triggers.Remove("TimeRdy")) bonusButton.SetActive(true);
+            if (Holds("Bonus")) bonusButton.SetActive(false);
+            offer.SetActive(Holds("Bonus"));
+            death.SetActive(Holds("Die"));
+        }
+    }
+
+    /// <summary>A UI object that another lies over (CookCover over Cook): while the cover is active, a touch there reaches the cover.</summary>
+    public class CoveredBy : MonoBehaviour
+    {
+        public GameObject cover;
     }
 }

@@ -74,6 +74,7 @@ namespace Host
         {
             var go = Reach(name);
             if (go == null) return;
+            if (go.GetComponent<CoveredBy>()?.cover is GameObject cover && cover.activeInHierarchy) go = cover;
             var data = new PointerEventData();
             Send<IPointerDownHandler>(go, h => h.OnPointerDown(data));
             Send<IPointerUpHandler>(go, h => h.OnPointerUp(data));

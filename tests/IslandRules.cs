@@ -46,7 +46,7 @@ namespace Tests
         [Fact]
         public void ShotsNeedTheirOwnAmmoAndTheCrossbowShootsLate()
         {
-            var play = Play.Loaded(1, (8, 1), (15, 1), (6, 1));
+            var play = Play.Loaded(1, (8, 1), (15, 10), (6, 1));
             play.Run("wait 1", "tap Bag", $"drag {play.Slot("bow")} WeaponSlot", $"drag {play.Slot("bolts")} AmmoSlot", "tap Close", "wait 1", "tap Attack", "wait 1");
             Assert.Contains("not in the scene", play.Run("show Arrow(Clone)"));
             Assert.Contains("item=bolts x 10", play.Run("show AmmoSlot"));
@@ -84,8 +84,11 @@ namespace Tests
                 play.Aim(snap);
                 Assert.Contains("green", Build());
             }
+            play.Aim("door(Clone)");
+            Assert.Contains("Open=True", play.Run("tap Door", "show door(Clone)"));
             play.Hold("raft");
             Assert.Contains("red", play.Run("show Attack"));
+            play.Walk(-20, 40);
             play.Walk(8, -3);
             play.Look(180, 20);
             Assert.Contains("green", Build());

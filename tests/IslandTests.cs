@@ -12,13 +12,14 @@ namespace Tests
         [Fact]
         public void CookingNeedsABurningBonfireUnderfoot()
         {
-            var play = Play.Loaded(1, (12, 1), (5, 2));
+            var play = Play.Loaded(1, (12, 1), (5, 1), (5, 1));
             play.Run("wait 1");
             play.Hold("bonfire");
             play.Look(180, 30);
             play.Run("tap Attack", "wait 0.1");
             Assert.Contains("bonfire(Clone)/Fire", play.Run("show bonfire(Clone)"));
             Assert.Contains("CookCover ", play.Run("show CookCover"));
+            Assert.DoesNotContain("MakingBar/", play.Run("tap Cook", "show MakingBar"));
             play.Walk(0, -2.4);
             Assert.Contains("not in the scene", play.Run("show CookCover"));
             play.Walk(0, 2);
@@ -28,13 +29,14 @@ namespace Tests
             Assert.Single(Regex.Matches(play.Items, "raw meat"));
             Assert.DoesNotContain("grilled meat", play.Run("wait 4.9", "show Inventory"));
             Assert.Contains("grilled meat x 1", play.Run("wait 0.2", "show Inventory"));
+            var food = play.Run("show Food");
+            Assert.NotEqual(food, play.Run("wait 3", "show Food"));
         }
 
         [Fact]
         public void GatheringTakesTheRightToolCloseEnough()
         {
             var play = new Play(1);
-            play.Run("wait 1");
             play.Hold("axe", "WeaponSlot");
             play.Look(90, 0);
             play.Run("tap Attack", "wait 0.2");
@@ -85,7 +87,7 @@ namespace Tests
         [Fact]
         public void BowShotsUseArrowsAndFlyWhereThePlayerLooks()
         {
-            var play = Play.Loaded(1, (6, 1), (14, 1));
+            var play = Play.Loaded(1, (6, 1), (14, 10));
             play.Run("wait 1", "tap Bag", $"drag {play.Slot("bow")} WeaponSlot", $"drag {play.Slot("arrows")} AmmoSlot", "tap Close", "wait 1");
             Assert.Contains("Animator Bow", play.Run("show Hands"));
             play.Aim("Boar");
@@ -104,6 +106,7 @@ namespace Tests
             Assert.InRange(flying[0] / flying[2], 0.33, 0.4);
             Assert.InRange(flying[2], 20, 40);
             Assert.Contains("not in the scene", play.Run("wait 1.5", "show Arrow(Clone)"));
+            Assert.Contains("Count (0.00, 0.00, 0.00) Untagged | Text \"7\"", play.Run("tap Bag", "show AmmoSlot", "tap Close", "wait 1"));
             for (int shot = 0; shot < 7; shot++) play.Run("tap Attack");
             Assert.Equal("0", play.Read("AmoText", "\"(\\d+)\""));
             Assert.Contains("AmmoSlot (0.00, 0.00, 0.00) Untagged | Image active_icon_field fill 1.00 | CharacterSlot index=4 item=-", play.Run("show AmmoSlot"));
@@ -142,8 +145,7 @@ namespace Tests
         {
             var play = new Play(1);
             play.Run("wait 1");
-            play.Look(90, 0);
-            play.Run("axis Vertical 1");
+            play.Sail(180, 0);
             float Away() => Distance(play.Vector("Deer"), play.Vector("Player"));
             for (int s = 0; s < 100 && Away() < 152; s++) play.Run("wait 1");
             Assert.Contains("Renderer (disabled)", play.Run("wait 0.1", "show Deer"));
@@ -204,6 +206,9 @@ namespace Tests
             Assert.Contains("Image b_door_locked", play.Run("show Door"));
             play.Run("tap Door");
             Assert.Contains("Open=False | Door open=False", play.Run("show HouseDoor"));
+            play.Look(0, 0);
+            play.Run("axis Vertical 1", "wait 2", "axis Vertical 0");
+            Assert.Contains("Player (0.00, 1.00, 1.20)", play.Run("show Player"));
         }
 
         [Fact]
@@ -213,6 +218,9 @@ namespace Tests
             play.Run("wait 1");
             play.Look(180, 0);
             Assert.Contains("Image b_board", play.Run("show Board"));
+            play.Look(200, 0);
+            Assert.Contains("not in the scene", play.Run("show Board"));
+            play.Look(180, 0);
             play.Run("tap Board");
             Assert.Matches(@"Raft/Player \(0\.00, 1\.00, -10\.0\d\)", play.Run("show Raft"));
             Assert.Contains("not in the scene", play.Run("show Walls"));
@@ -222,6 +230,10 @@ namespace Tests
             Assert.InRange(play.Vector("Raft")[2], -22, -19);
             for (int pitch = 0; pitch < 30 && !play.Run("show Board").Contains("b_disembark"); pitch++) play.Look(0, pitch);
             Assert.Contains("Image b_disembark", play.Run("show Board"));
+            var down = play.Vector("MainCamera", "turned ")[0];
+            play.Look(0, -20);
+            Assert.Contains("not in the scene", play.Run("show Board"));
+            play.Look(0, down);
             play.Run("tap Board");
             Assert.InRange(play.Vector("Player")[2], -6, 0);
             Assert.Contains("Walls/ShoreSouth", play.Run("show Walls"));
@@ -237,6 +249,7 @@ namespace Tests
             var play = new Play(1);
             play.Run("wait 1", "tap Bag");
             Assert.Contains("pick(Clone) (0.00, 1.00, 0.00)", play.Run("drag slot0.1 DropBox", "show pick(Clone)"));
+            Assert.DoesNotContain("pick", play.Items);
         }
 
         [Fact]

@@ -8,7 +8,7 @@ namespace Tests
         [Fact]
         public void MaterialsStackInOneSlotWhileMeatTakesTheNextFreeSlots()
         {
-            var play = Play.Loaded(1, (1, 3), (5, 3), (3, 2));
+            var play = Play.Loaded(1, (1, 3), (5, 1), (5, 1), (5, 1), (3, 2));
             Assert.StartsWith("wood x 3, raw meat x 1, raw meat x 1, raw meat x 1, stone x 2, axe x 1, pick x 1, -", play.Items);
             play.Run("wait 1", "tap Bag", "drag slot1.0 slot4.4", "tap CraftTab", "tap Make bonfire", "wait 5.1", "tap InventoryTab");
             Assert.StartsWith("wood x 1, raw meat x 1, raw meat x 1, raw meat x 1, -, bonfire x 1, pick x 1, -", play.Items);

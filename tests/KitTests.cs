@@ -29,7 +29,8 @@ namespace Tests
             Assert.Contains("PauseLayer ", play.Run("show PauseLayer"));
             play.Run("tap Close", "wait 1");
             Assert.Contains("Die=False", play.Run("show mainCanvas"));
-            play.Run("tap ResNo", "wait 0.1");
+            Assert.Contains("nothing to touch", play.Run("tap ResNo", "tap Continue"));
+            play.Run("wait 400", "tap ResNo", "wait 0.1");
             Assert.Contains("Menu/NewGame", play.Run("show Menu"));
         }
 
@@ -39,17 +40,20 @@ namespace Tests
             var play = new Play(1);
             Assert.DoesNotContain("Bonus=True", play.Run("wait 2.9", "show mainCanvas"));
             Assert.Contains("Bonus=True", play.Run("wait 0.2", "show mainCanvas"));
+            Assert.Contains("nothing to touch", play.Run("tap TakeBonus"));
             Assert.Contains("Ad: rewardedVideo", play.Run("tap YesBonus"));
+            Assert.Contains("nothing to touch", play.Run("tap YesBonus"));
             Assert.Matches(@"^axe x 1, pick x 1, (wood|stone|metall) x [3-5], ((wood|stone|metall) x [3-5]|raw meat x 1(, raw meat x 1){2,4}), -", play.Items);
             Assert.Contains("Coins\t100", File.ReadAllText(UnityEngine.PlayerPrefs.File));
             Assert.Contains("PauseLayer ", play.Run("show PauseLayer"));
             Assert.Contains("Bonus=False", play.Run("tap Close", "show mainCanvas"));
             Assert.Contains("Timer ", play.Run("wait 29.5", "show Timer"));
             Assert.Contains("not in the scene", play.Run("wait 0.6", "show Timer"));
-            Assert.Contains("TimeRdy!", play.Run("show mainCanvas"));
+            Assert.Contains("TakeBonus ", play.Run("show TakeBonus"));
             Assert.Contains("Bonus=True", play.Run("tap TakeBonus", "show mainCanvas"));
             var no = play.Run("tap NoBonus", "show mainCanvas", "show Timer");
             Assert.Contains("Bonus=False", no);
+            Assert.Contains("not in the scene", play.Run("show TakeBonus"));
             Assert.Contains("Timer ", no);
             Assert.DoesNotContain("PauseLayer/", play.Run("show PauseLayer"));
         }
@@ -72,7 +76,7 @@ namespace Tests
             Assert.StartsWith("-, pick x 1, -, -, -, -, -, -, -, -, -, -, axe x 1, -", play.Items);
             play.Run("drag slot0.1 slot2.2");
             Assert.StartsWith("-, axe x 1, -, -, -, -, -, -, -, -, -, -, pick x 1, -", play.Items);
-            play.Run("drag slot0.1");
+            play.Run("drag slot0.0", "drag slot0.1");
             Assert.StartsWith("-, axe x 1, -, -, -, -, -, -, -, -, -, -, pick x 1, -", play.Items);
             Assert.Contains("Canvas (disabled)", play.Run("tap Close", "wait 3", "show BagPanel"));
             Assert.Equal(food - 1, Number(play, "Food"));
@@ -81,7 +85,7 @@ namespace Tests
         [Fact]
         public void EquipmentTakesItsTypeStacksAmmoAndPutsTheWeaponInHand()
         {
-            var play = Play.Loaded(1, (14, 1), (1, 10), (37, 1), (5, 1));
+            var play = Play.Loaded(1, (14, 10), (1, 10), (37, 1), (5, 1));
             Assert.StartsWith("arrows x 10, wood x 10, simple gloves x 1, raw meat x 1, axe x 1, pick x 1, -", play.Items);
             play.Run("wait 1", "tap Bag", "drag slot0.0 AmmoSlot", "tap CraftTab", "tap Make arrows", "wait 5.1", "tap InventoryTab", "drag slot0.0 AmmoSlot");
             Assert.Contains("AmmoSlot/Count (0.00, 0.00, 0.00) Untagged | Text \"20\"", play.Run("show AmmoSlot"));
@@ -102,7 +106,8 @@ namespace Tests
             Assert.Contains("Animator Hands", play.Run("show Hands"));
             play.Run("wait 60");
             var food = Number(play, "Food");
-            play.Run("tap Bag", "drag slot0.3 HeadSlot");
+            Assert.Contains("Count (0.00, 0.00, 0.00) Untagged | Text \"\"", play.Run("tap Bag", "show AmmoSlot"));
+            play.Run("drag slot0.3 HeadSlot");
             Assert.Equal(food + 20, Number(play, "Food"));
             Assert.DoesNotContain("raw meat", play.Items);
         }
@@ -119,6 +124,7 @@ namespace Tests
             Assert.StartsWith("wood x 2, stone x 2, axe x 1, pick x 1, bonfire x 1, -", play.Items);
             play.Run("tap CraftTab", "tap Make bonfire", "wait 5.1", "tap InventoryTab");
             Assert.StartsWith("-, -, axe x 1, pick x 1, bonfire x 2, -", play.Items);
+            Assert.Contains("not in the scene", play.Run("show Make grilled meat"));
         }
 
         [Fact]
@@ -131,7 +137,9 @@ namespace Tests
             Assert.Contains("not in the scene", play.Run("show Map2"));
             play.Run("tap Close", "axis Mouse X 90", "axis Mouse X 0", "tap Map");
             Assert.Contains("Marker (-31.50, 15.00, 0.00) Untagged turned (0.00, 0.00, 270.00)", play.Run("show Map1"));
-            play.Run("tap Close", "axis Vertical 1", "wait 61", "axis Vertical 0", "tap Map");
+            play.Run("tap Close");
+            play.Sail(90, 50);
+            play.Run("axis Vertical 0", "tap Map");
             Assert.Contains("not in the scene", play.Run("show Map1"));
             Assert.Contains("Map2/Marker", play.Run("show Map2"));
         }
@@ -148,12 +156,14 @@ namespace Tests
             var food = Number(play, "Food");
             play.Run("wait 5");
             Assert.Equal(food, Number(play, "Food"));
-            play.Run("tap Close", "axis Vertical 1", "wait 1", "axis Vertical 0", "tap Pause", "tap Save");
+            play.Run("tap Close");
+            play.Look(45, 0);
+            play.Run("axis Vertical 1", "wait 1", "axis Vertical 0", "tap Pause", "tap Save");
             Assert.Contains("SaveLock/SaveYes", play.Run("show SaveLock"));
             play.Run("tap SaveYes", "tap Close", "tap Bag", "drag slot0.1 TrashSlot", "tap Close", "axis Vertical 1", "wait 1", "axis Vertical 0");
-            Assert.Equal("8.16", play.Read("Player", @"^Player \(0\.00, 1\.00, (\S+)\)"));
+            Assert.Equal("5.77, 1.00, 5.77", play.Read("Player", @"^Player \((\S+ \S+ \S+)\)"));
             play.Run("tap Pause", "tap Load", "wait 0.1");
-            Assert.Equal("4.08", play.Read("Player", @"^Player \(0\.00, 1\.00, (\S+)\)"));
+            Assert.Equal("2.88, 1.00, 2.88", play.Read("Player", @"^Player \((\S+ \S+ \S+)\)"));
             Assert.StartsWith("bonfire x 1, axe x 1, pick x 1, -", play.Items);
             play.Run("tap Pause", "tap Menu", "wait 0.1");
             Assert.Contains("Menu/NewGame", play.Run("show Menu"));
@@ -162,7 +172,7 @@ namespace Tests
         [Fact]
         public void LoadGameInALaterRunBringsBackInventoryEquipmentBuildingsAndPlace()
         {
-            var play = Play.Loaded(1, (12, 1), (1, 2));
+            var play = Play.Loaded(1, (12, 3), (1, 2));
             play.Run("wait 1", "tap Bag", "drag slot0.0 OffHandSlot", "drag slot0.2 WeaponSlot", "tap Close");
             play.Run("axis Mouse X 135", "axis Mouse X 0", "axis Mouse Y -30", "axis Mouse Y 0", "tap Attack", "wait 1");
             var fire = play.Read("bonfire(Clone)", @"^bonfire\(Clone\) (\S+ \S+ \S+)");
@@ -171,7 +181,7 @@ namespace Tests
             var later = new Play(0, 1, fresh: false);
             later.Run("tap LoadGame", "wait 1");
             Assert.Equal(place, later.Read("Player", @"^Player (\S+ \S+ \S+)"));
-            Assert.StartsWith("wood x 2, pick x 1, axe x 1, -", later.Items);
+            Assert.StartsWith("wood x 2, pick x 1, bonfire x 2, axe x 1, -", later.Items);
             Assert.Equal(fire, later.Read("bonfire(Clone)", @"^bonfire\(Clone\) (\S+ \S+ \S+)"));
             Assert.Contains("bonfire(Clone)/Fire", later.Run("show bonfire(Clone)"));
         }

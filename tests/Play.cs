@@ -24,17 +24,16 @@ namespace Tests
             Game = Capture(() => new Interpreter(scene));
         }
 
-        /// <summary>Scene 1 loaded from the save of an earlier run that holds these items (id, how many were added).</summary>
-        public static Play Loaded(int seed, params (int id, int adds)[] items)
+        /// <summary>Scene 1 loaded from the save of an earlier run whose bag holds these stacks (id, count).</summary>
+        public static Play Loaded(int seed, params (int id, int count)[] items)
         {
             File.Delete(UnityEngine.PlayerPrefs.File);
             UnityEngine.PlayerPrefs.SetInt("Load", 1);
             UnityEngine.PlayerPrefs.SetFloat("playerPos.y", 1);
-            for (int i = 0; i < 8; i++) UnityEngine.PlayerPrefs.SetInt("item_id_amo" + i, -1);
             for (int i = 0; i < items.Length; i++)
             {
                 UnityEngine.PlayerPrefs.SetInt("item_id" + i, items[i].id);
-                UnityEngine.PlayerPrefs.SetInt("value_id" + i, items[i].adds);
+                UnityEngine.PlayerPrefs.SetInt("value_id" + i, items[i].count);
             }
             return new Play(1, seed, fresh: false);
         }
@@ -62,14 +61,26 @@ namespace Tests
             Run(FormattableString.Invariant($"axis Mouse X {turn}"), "axis Mouse X 0", FormattableString.Invariant($"axis Mouse Y {tilt}"), "axis Mouse Y 0");
         }
 
-        /// <summary>Walks the player to the point (x, z) on the ground, and leaves it facing that way.</summary>
+        /// <summary>Walks the player to the point (x, z) on the ground, and leaves it facing that way; a beast in the way is waited out.</summary>
         public void Walk(double x, double z)
         {
-            var at = Vector("Player");
-            double dx = x - at[0], dz = z - at[2];
-            Look(Math.Atan2(dx, dz) * 180 / Math.PI, 0);
-            var seconds = Math.Sqrt(dx * dx + dz * dz) / 4 - 0.02;
-            if (seconds > 0) Run("axis Vertical 1", FormattableString.Invariant($"wait {seconds:0.00}"), "axis Vertical 0");
+            for (int leg = 0; leg < 9; leg++)
+            {
+                var at = Vector("Player");
+                double dx = x - at[0], dz = z - at[2];
+                Look(Math.Atan2(dx, dz) * 180 / Math.PI, 0);
+                var seconds = Math.Sqrt(dx * dx + dz * dz) / 4 - 0.02;
+                if (seconds <= 0) return;
+                Run("axis Vertical 1", FormattableString.Invariant($"wait {seconds:0.00}"), "axis Vertical 0");
+            }
+        }
+
+        /// <summary>Boards the raft south of the start, turns it by that many degrees (50 a second) and sails it on.</summary>
+        public void Sail(double turn, double seconds)
+        {
+            Look(180, 0);
+            Run("tap Board", "axis Horizontal 1", FormattableString.Invariant($"wait {turn / 50:0.00}"), "axis Horizontal 0",
+                "axis Vertical 1", FormattableString.Invariant($"wait {seconds:0.00}"));
         }
 
         /// <summary>A number that "show NAME" prints as field=value.</summary>

@@ -131,6 +131,7 @@ public class UIController : MonoBehaviour {
         {
             countText.text = AmoCount.ToString();
         }
+        else countText.text = string.Empty;
         Input.multiTouchEnabled = false;
 
         if (troller.building == true)

@@ -135,6 +135,7 @@ namespace UnityEngine
     {
         public const float Infinity = float.PositiveInfinity;
         public static float Lerp(float a, float b, float t) => a + (b - a) * Math.Max(0, Math.Min(1, t));
+        public static int Max(int a, int b) => Math.Max(a, b);
     }
 
     public static class Random

@@ -230,6 +230,8 @@ namespace UnityEngine
             return r.handle;
         }
 
+        public void StopCoroutine(Coroutine routine) => Engine.routines.RemoveAll(r => r.handle == routine);
+
         public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Messages.Find(GetType(), methodName).Invoke(this, null));
 
         public static void print(object message) => Debug.Log(message);

@@ -90,7 +90,7 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance) =>
             Cast(origin, direction, out hit, maxDistance, null);
 
-        static bool Cast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, GameObject skip)
+        internal static bool Cast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, GameObject skip)
         {
             hit = default;
             var dir = direction.normalized;

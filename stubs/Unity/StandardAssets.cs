@@ -27,11 +27,13 @@ namespace UnityStandardAssets.Characters.FirstPerson
     /// <summary>Only enabled and disabled by the game.</summary>
     public class HeadBob : MonoBehaviour { }
 
-    /// <summary>Walks its object by Horizontal/Vertical in its own facing (4 m/s), turns it by Mouse X and its
+    /// <summary>Walks its object by Horizontal/Vertical in its own facing (4 m/s) up to solid colliders, turns it by Mouse X and its
     /// child camera's pitch by Mouse Y (degrees a frame); not while its Rigidbody is kinematic.</summary>
     public class RigidbodyFirstPersonController : MonoBehaviour
     {
         public const float Speed = 4f;
+        /// <summary>The body's radius: a walk stops this far from a solid (not trigger) collider.</summary>
+        public const float Body = 0.5f;
         public bool hodit;
         public bool Jumping => enabled && CrossPlatformInputManager.GetAxis("Jump") > 0;
 
@@ -43,7 +45,8 @@ namespace UnityStandardAssets.Characters.FirstPerson
             if (hodit)
             {
                 var flat = Quaternion.Euler(0, transform.eulerAngles.y, 0);
-                transform.position += flat * new Vector3(h, 0, v) * Speed * Time.deltaTime;
+                var move = flat * new Vector3(h, 0, v) * Speed * Time.deltaTime;
+                if (!Physics.Cast(transform.position, move, out _, move.magnitude + Body, gameObject)) transform.position += move;
             }
             transform.Rotate(0, CrossPlatformInputManager.GetAxis("Mouse X"), 0);
             var cam = Camera.main;

@@ -52,6 +52,7 @@ public class CharacterSlot : MonoBehaviour,IPointerDownHandler,IPointerEnterHand
 			if (index == 4) {
 				amoCount.text = string.Empty;
 				amoBack.enabled = false;
+				troller.AmoCount = 0;
 				int itemId = item.itemId;
 				inventory.checkIfItemExist (itemId, item);
 				item = new Item ();
@@ -126,7 +127,7 @@ public class CharacterSlot : MonoBehaviour,IPointerDownHandler,IPointerEnterHand
 
 					item.itemValue += inventory.dragItem.itemValue;
 					amoCount.text = item.itemValue.ToString ();
-					troller.AmoCount = inventory.dragItem.itemValue;
+					troller.AmoCount = item.itemValue;
 					inventory.closeDraggerItem ();
 
 
@@ -145,6 +146,7 @@ public class CharacterSlot : MonoBehaviour,IPointerDownHandler,IPointerEnterHand
 				amoBack.enabled = true;
 				item = inventory.dragItem;
 				amoCount.text = inventory.dragItem.itemValue.ToString();
+				troller.AmoCount = inventory.dragItem.itemValue;
 				inventory.closeDraggerItem ();
 			}
 		}

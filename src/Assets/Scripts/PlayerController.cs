@@ -253,6 +253,7 @@ public class PlayerController : MonoBehaviour
 
                 }
             }
+            else shipBtn.SetActive(false);
         }
         else if (!onShip)
         {
@@ -276,8 +277,9 @@ public class PlayerController : MonoBehaviour
                             shipBtn.SetActive(true);
                             shipBtnSprite.sprite = Resources.Load<Sprite>("b_board");
                         }
-
+                        else shipBtn.SetActive(false);
                     }
+                    else shipBtn.SetActive(false);
                 }
                 else if (playerHit.collider.gameObject.tag == "DoorTrigger")
                 {
@@ -319,6 +321,7 @@ public class PlayerController : MonoBehaviour
                     AddItmBtn.SetActive(false);
                 }
             }
+            else shipBtn.SetActive(false);
         }
 
 
@@ -575,9 +578,16 @@ public class PlayerController : MonoBehaviour
     
 
 
+    Coroutine takeOut;
+
     public void addItemsInventory()
     {
-        weaponIdInactive = weaponIdActive;
+        if (takeOut != null)
+        {
+            StopCoroutine(takeOut); // a take-out still pending: what it would take is not in hand yet
+            takeHands = false;
+        }
+        else weaponIdInactive = weaponIdActive;
         characterAmo.Clear();
 
         for (int i = 1; i < 9; i++)
@@ -622,7 +632,7 @@ public class PlayerController : MonoBehaviour
 
 
                     weaponIdActive = i;
-                    StartCoroutine(WeaponActive());
+                    takeOut = StartCoroutine(WeaponActive());
                 }
             }
         }
@@ -631,7 +641,7 @@ public class PlayerController : MonoBehaviour
             handAnim.SetTrigger("TakeOut");
             takeHands = true;
 
-            StartCoroutine(WeaponActive());
+            takeOut = StartCoroutine(WeaponActive());
         }
         
     }
@@ -678,6 +688,7 @@ public class PlayerController : MonoBehaviour
         }
 
         handAnim.ResetTrigger("TakeOut");
+        takeOut = null;
     }
 
 
@@ -1226,9 +1237,9 @@ public class PlayerController : MonoBehaviour
     {
         for (int i = 0; i < inventory.Item.Count; i++)
         {
-            for (int j = 0; j < PlayerPrefs.GetInt("value_id" + i); j++)
+            if (PlayerPrefs.GetInt("value_id" + i) > 0)
             {
-                inventory.AddItem(PlayerPrefs.GetInt("item_id" + i));
+                LoadItem(PlayerPrefs.GetInt("item_id" + i), PlayerPrefs.GetInt("value_id" + i));
             }
 
      
@@ -1237,14 +1248,22 @@ public class PlayerController : MonoBehaviour
 
         for (int i = 0; i < characterAmo.Count; i++)
         {
-            int id = PlayerPrefs.GetInt("item_id_amo" + i);
+            int id = PlayerPrefs.GetInt("item_id_amo" + i, -1);
 
             if (id != -1)
             {
-                inventory.AddItem(id);
+                LoadItem(id, Mathf.Max(1, PlayerPrefs.GetInt("itemeq_id" + id)));
             }
         }
 
+    }
+
+    // AddItem adds a whole stack (10 arrows, 1 wood): the stack it went into is set to the saved count.
+    // An empty equipment slot also saves "itemeq_id0", over the count of an equipped axe: at least 1.
+    void LoadItem(int id, int value)
+    {
+        inventory.AddItem(id);
+        inventory.Item.Find(item => item.itemId == id).itemValue += value - craftTroller.database.items[id].itemValue;
     }
 
     void SavaPlayerInventory()

@@ -47,7 +47,7 @@ public class CraftController : MonoBehaviour {
         yield return new WaitForSeconds(time);
         AddItem(id);
         makingBar.SetActive(false);
-        Time.timeScale = 0;
+        if (GameObject.FindGameObjectWithTag("mainCanvas").GetComponent<UIController>().mainPanel.enabled) Time.timeScale = 0;
         makingProgress.fillAmount = 0f;
         make = false;
     }

@@ -100,6 +100,7 @@ public class InventoryController : MonoBehaviour {
     public void closeDraggerItem()
     {
         draggingItem = false;
+        OMT = false;
         dragtItemGameObject.SetActive(false);
     }
 
