@@ -38,6 +38,7 @@ namespace Tests
         {
             var play = new Play(1);
             play.Hold("axe", "WeaponSlot");
+            Assert.Contains("Animator Axe", play.Run("show Hands"));
             play.Look(90, 0);
             play.Run("tap Attack", "wait 0.2");
             Assert.Equal(100, play.Field("Rock", "resHealth"));
@@ -109,7 +110,9 @@ namespace Tests
             Assert.Contains("Count (0.00, 0.00, 0.00) Untagged | Text \"7\"", play.Run("tap Bag", "show AmmoSlot", "tap Close", "wait 1"));
             for (int shot = 0; shot < 7; shot++) play.Run("tap Attack");
             Assert.Equal("0", play.Read("AmoText", "\"(\\d+)\""));
-            Assert.Contains("AmmoSlot (0.00, 0.00, 0.00) Untagged | Image active_icon_field fill 1.00 | CharacterSlot index=4 item=-", play.Run("show AmmoSlot"));
+            var slot = play.Run("tap Bag", "show AmmoSlot");
+            Assert.Contains("AmmoSlot (0.00, 0.00, 0.00) Untagged | Image active_icon_field fill 1.00 | CharacterSlot index=4 item=-", slot);
+            Assert.Contains("Count (0.00, 0.00, 0.00) Untagged | Text \"\"", slot);
         }
 
         /// <summary>Walks toward the beast until it starts to run (from or at the player).</summary>

@@ -88,7 +88,7 @@ namespace Tests
             var play = Play.Loaded(1, (14, 10), (1, 10), (37, 1), (5, 1));
             Assert.StartsWith("arrows x 10, wood x 10, simple gloves x 1, raw meat x 1, axe x 1, pick x 1, -", play.Items);
             play.Run("wait 1", "tap Bag", "drag slot0.0 AmmoSlot", "tap CraftTab", "tap Make arrows", "wait 5.1", "tap InventoryTab", "drag slot0.0 AmmoSlot");
-            Assert.Contains("AmmoSlot/Count (0.00, 0.00, 0.00) Untagged | Text \"20\"", play.Run("show AmmoSlot"));
+            Assert.Contains("AmmoSlot/Count (0.00, 0.00, 0.00) Untagged | Text \"20\"", play.Run("tap Close", "tap Bag", "show AmmoSlot"));
             play.Run("drag slot0.4 WeaponSlot", "drag slot1.0 HeadSlot", "drag slot0.2 ArmsSlot");
             Assert.Contains("item=axe x 1", play.Run("show WeaponSlot"));
             Assert.Contains("item=-", play.Run("show HeadSlot"));
@@ -124,7 +124,7 @@ namespace Tests
             Assert.StartsWith("wood x 2, stone x 2, axe x 1, pick x 1, bonfire x 1, -", play.Items);
             play.Run("tap CraftTab", "tap Make bonfire", "wait 5.1", "tap InventoryTab");
             Assert.StartsWith("-, -, axe x 1, pick x 1, bonfire x 2, -", play.Items);
-            Assert.Contains("not in the scene", play.Run("show Make grilled meat"));
+            Assert.Contains("not in the scene", play.Run("tap CraftTab", "show Make grilled meat"));
         }
 
         [Fact]
