@@ -1237,9 +1237,11 @@ public class PlayerController : MonoBehaviour
     {
         for (int i = 0; i < inventory.Item.Count; i++)
         {
-            if (PlayerPrefs.GetInt("value_id" + i) > 0)
+            int value = PlayerPrefs.GetInt("value_id" + i);
+
+            if (value > 0)
             {
-                LoadItem(PlayerPrefs.GetInt("item_id" + i), PlayerPrefs.GetInt("value_id" + i));
+                LoadItem(PlayerPrefs.GetInt("item_id" + i), value);
             }
 
      
