@@ -21,6 +21,7 @@ namespace Host
             }
         }
 
+        /// <summary>An object at a world position, with a world size (scale): setting its parent keeps that size.</summary>
         internal static GameObject Obj(string name, Transform parent = null, Vector3 at = default, Vector3? scale = null, string tag = "Untagged")
         {
             var go = new GameObject(name) { tag = tag };

@@ -25,7 +25,7 @@ namespace Tests
             play.Walk(0, 2);
             Assert.Contains("CookCover ", play.Run("show CookCover"));
             play.Walk(0, -2.4);
-            play.Run("tap Cook");
+            play.Run("tap Cook", "tap Cook");
             Assert.Single(Regex.Matches(play.Items, "raw meat"));
             Assert.DoesNotContain("grilled meat", play.Run("wait 4.9", "show Inventory"));
             Assert.Contains("grilled meat x 1", play.Run("wait 0.2", "show Inventory"));
@@ -141,6 +141,16 @@ namespace Tests
             var hp = Hp();
             play.Run("wait 5");
             Assert.InRange(hp - Hp(), damage - 1, 3 * damage + 1);
+            var hunt = new Play(1);
+            hunt.Run("wait 1");
+            Approach(hunt, "Wolf(Clone)");
+            hunt.Run("wait 2");
+            hunt.Aim("Wolf(Clone)");
+            hunt.Run("tap Attack", "wait 0.3");
+            Assert.InRange(hunt.Field("Wolf(Clone)", "currHp"), 1, 99);
+            hp = int.Parse(hunt.Read("HP", @"HP: (\d+)"));
+            hunt.Run("wait 2.6");
+            Assert.InRange(hp - int.Parse(hunt.Read("HP", @"HP: (\d+)")), 0, 2 * hunt.Field("Wolf(Clone)", "Damage") + 1);
         }
 
         [Fact]
@@ -244,6 +254,13 @@ namespace Tests
             play.Look(180, 0);
             play.Run("tap Board");
             Assert.Contains("Ship/Player (25.00, 7.00, -25.00)", play.Run("show Ship"));
+            var close = Play.Loaded(1, (32, 1)); // a raft built just behind the wall: Board's own look starts inside it
+            close.Run("wait 1");
+            close.Walk(8, -3);
+            close.Hold("raft");
+            close.Look(180, 17.1);
+            Assert.Contains("Image b_board", close.Run("wait 0.1", "tap Attack", "wait 0.1", "show Board"));
+            Assert.Contains("Walls/ShoreSouth", close.Run("tap Board", "show Walls"));
         }
 
         [Fact]

@@ -55,6 +55,11 @@ namespace Tests
             var wrong = Regex.Match(quiz, @"CarQuiz/(Answer\d) .*btnId=[013] ").Groups[1].Value;
             Assert.Contains("TiVigralHuy", play.Run("tap " + right));
             Assert.Contains("TiProigralHuy", play.Run("tap " + wrong));
+            var file = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Quest.xml");
+            var given = System.IO.File.ReadAllText(file);
+            System.IO.File.WriteAllText(file, given.Replace(" />", "></Question>"));
+            try { Assert.Contains("Text \"Volga\"", new Play(2).Run("show CarQuiz")); }
+            finally { System.IO.File.WriteAllText(file, given); }
         }
 
         [Fact]

@@ -127,7 +127,7 @@ public class BeastController : MonoBehaviour {
 						}
 					}
 						if (currHp < 100) {
-							if (PlayerController.Inst.currHp > 0) {
+							if (distance >= 15 && PlayerController.Inst.currHp > 0) { // nearer, it is already hunting above
 								LookAtPlayer ();
 								chaseOn = true;
 								if (distance < 3) {
@@ -135,7 +135,7 @@ public class BeastController : MonoBehaviour {
 									anim.SetBool ("Run", false);
 									Attack ();
 								}
-							}else{
+							}else if (distance >= 15) {
 								Feed ();
 							}
 

@@ -754,6 +754,7 @@ public class PlayerController : MonoBehaviour
     {
         if (!onShip)
         {
+            trollerShip = null;
             Ray beastRay = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0));
             RaycastHit playerHit;
 
@@ -786,6 +787,7 @@ public class PlayerController : MonoBehaviour
                 }
             }
 
+            if (trollerShip == null) return; // this press's own look found no raft or ship
             walls.SetActive(false);
             playerRb.isKinematic = true;
             cameraPoint.SetActive(false);

@@ -64,7 +64,7 @@ public class CraftController : MonoBehaviour {
     {
         for (int i = 0; i < inventory.Item.Count; i++)
         {
-            if (inventory.Item[i].itemName == "raw meat")
+            if (!make && inventory.Item[i].itemName == "raw meat")
             {
                 inventory.Item[i] = new Item();
                 MakingButt(10);

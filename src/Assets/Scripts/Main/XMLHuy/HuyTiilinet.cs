@@ -24,7 +24,7 @@ public class HuyTiilinet : MonoBehaviour {
 			reader = new XmlTextReader (new StringReader (QuestXml.text));
 			reader.XmlResolver = null;
 			while (reader.Read()) {
-				if (reader.Name == "Question") {
+				if (reader.NodeType == XmlNodeType.Element && reader.Name == "Question") {
 					idTrue = int.Parse (reader.GetAttribute ("CorrectAnswer"));
 					for (int i = 0; i < otveti.Length; i++) {
 						otveti [i] = reader.GetAttribute ("Answer" + (i + 1));
