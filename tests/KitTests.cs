@@ -122,8 +122,8 @@ namespace Tests
             Assert.Matches(@"MakingBar/Progress .*fill 0\.(4|5)", play.Run("show MakingBar"));
             play.Run("wait 2.6", "tap InventoryTab");
             Assert.StartsWith("wood x 2, stone x 2, axe x 1, pick x 1, bonfire x 1, -", play.Items);
-            play.Run("tap CraftTab", "tap Make bonfire", "wait 5.1", "tap InventoryTab");
-            Assert.StartsWith("-, -, axe x 1, pick x 1, bonfire x 2, -", play.Items);
+            play.Run("tap CraftTab", "tap Make bonfire", "tap InventoryTab", "drag slot0.1 slot1.0", "drag slot0.2 slot0.1", "wait 5.1");
+            Assert.StartsWith("-, axe x 1, -, pick x 1, bonfire x 2, -, -", play.Items);
             Assert.Contains("not in the scene", play.Run("tap CraftTab", "show Make grilled meat"));
         }
 

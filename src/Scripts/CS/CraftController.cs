@@ -130,6 +130,7 @@ public class CraftController : MonoBehaviour {
 
     void AddItem(int id)
     {
+        Making(id); // the bag may have changed while the item was made
         if (woodEx && metallEx && stoneEx)
         {
             inventory.Item[woodId].itemValue -= woodNeed;
