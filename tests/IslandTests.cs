@@ -137,10 +137,10 @@ namespace Tests
             Assert.InRange(Distance(play.Vector("Wolf"), play.Vector("Player")), 5, 15);
             var damage = play.Field("Wolf", "Damage");
             Assert.InRange(damage, 9, 16);
-            int Hp() => int.Parse(play.Read("HP", @"HP: (\d+)"));
-            var hp = Hp();
+            int Hp(Play of) => int.Parse(of.Read("HP", @"HP: (\d+)"));
+            var hp = Hp(play);
             play.Run("wait 5");
-            Assert.InRange(hp - Hp(), damage - 1, 3 * damage + 1);
+            Assert.InRange(hp - Hp(play), damage - 1, 3 * damage + 1);
             var hunt = new Play(1);
             hunt.Run("wait 1");
             Approach(hunt, "Wolf(Clone)");
@@ -148,9 +148,9 @@ namespace Tests
             hunt.Aim("Wolf(Clone)");
             hunt.Run("tap Attack", "wait 0.3");
             Assert.InRange(hunt.Field("Wolf(Clone)", "currHp"), 1, 99);
-            hp = int.Parse(hunt.Read("HP", @"HP: (\d+)"));
+            hp = Hp(hunt);
             hunt.Run("wait 2.6");
-            Assert.InRange(hp - int.Parse(hunt.Read("HP", @"HP: (\d+)")), 0, 2 * hunt.Field("Wolf(Clone)", "Damage") + 1);
+            Assert.InRange(hp - Hp(hunt), 0, 2 * hunt.Field("Wolf(Clone)", "Damage") + 1);
         }
 
         [Fact]

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -55,11 +57,11 @@ namespace Tests
             var wrong = Regex.Match(quiz, @"CarQuiz/(Answer\d) .*btnId=[013] ").Groups[1].Value;
             Assert.Contains("TiVigralHuy", play.Run("tap " + right));
             Assert.Contains("TiProigralHuy", play.Run("tap " + wrong));
-            var file = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Quest.xml");
-            var given = System.IO.File.ReadAllText(file);
-            System.IO.File.WriteAllText(file, given.Replace(" />", "></Question>"));
+            var file = Path.Combine(AppContext.BaseDirectory, "Quest.xml");
+            var given = File.ReadAllText(file);
+            File.WriteAllText(file, given.Replace(" />", "></Question>"));
             try { Assert.Contains("Text \"Volga\"", new Play(2).Run("show CarQuiz")); }
-            finally { System.IO.File.WriteAllText(file, given); }
+            finally { File.WriteAllText(file, given); }
         }
 
         [Fact]
