@@ -101,7 +101,7 @@ namespace Host
         static void CarQuiz()
         {
             var canvas = Canvas("CarQuiz");
-            var quiz = canvas.gameObject.AddComponent<HuyTiilinet>();
+            var quiz = canvas.gameObject.AddComponent<CarQuiz>();
             quiz.QuestXml = new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Quest.xml")));
             quiz.mainIma = Img("Car", canvas.transform);
             quiz.otveti = new string[4];

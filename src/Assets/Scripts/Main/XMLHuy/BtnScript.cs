@@ -5,18 +5,18 @@ public class BtnScript : MonoBehaviour {
 
 	public int btnId;
 
-	HuyTiilinet mainScrt;
+	CarQuiz quiz;
 	Text otvet;
 	public string otevetText;
 
 	void Start () {
 		otvet = GetComponentInChildren<Text>();
-		mainScrt = GetComponentInParent<HuyTiilinet>();
+		quiz = GetComponentInParent<CarQuiz>();
 		otvet.text = string.Empty+otevetText;
 	}
 
 	public void KnopkaHuy(){
-		if (mainScrt.idTrue == btnId) {
+		if (quiz.idTrue == btnId) {
 			print ("TiVigralHuy");
 		} else {
 			print ("TiProigralHuy");

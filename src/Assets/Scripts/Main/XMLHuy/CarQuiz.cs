@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using System.Xml;
 using System.IO;
 
-public class HuyTiilinet : MonoBehaviour {
+public class CarQuiz : MonoBehaviour {
 
 	public TextAsset QuestXml;
 	public BtnScript[] btns;
@@ -16,8 +16,8 @@ public class HuyTiilinet : MonoBehaviour {
 
 	private XmlTextReader reader;
 	private int randomBtnId;
-	private bool[] coinsPos;
-	private int Rand;
+	private bool[] answerTaken;
+	private int randomAnswer;
 
 	void Awake () {
 		if (QuestXml != null) {
@@ -32,36 +32,36 @@ public class HuyTiilinet : MonoBehaviour {
 				}
 			}
 		}
-		Kakaha ();
+		ShowQuestion ();
 	}
 
-	void Kakaha(){
-		coinsPos = new bool[btns.Length];
+	void ShowQuestion(){
+		answerTaken = new bool[btns.Length];
 
 		mashinka = Random.Range (0,101);
 		mainIma.sprite = Resources.Load<Sprite>("car_" + mashinka);
 		Debug.LogWarning (idTrue.ToString ());
 
 		for (int i = 0; i < btns.Length; i++) {
-			RandomTake ();
+			TakeRandomAnswer ();
 
-			btns [i].btnId = Rand;
-			btns [i].otevetText = otveti [Rand];
+			btns [i].btnId = randomAnswer;
+			btns [i].otevetText = otveti [randomAnswer];
 		}
 	}
 
-	void RandomTake(){
-		bool randButn = false;
-		int randInt = 0;
+	void TakeRandomAnswer(){
+		bool found = false;
+		int answer = 0;
 
-		while (!randButn) {
-			randInt = Random.Range(0,4);
-			if (!coinsPos [randInt]) {
-				randButn = true;
-				coinsPos [randInt] = true;
+		while (!found) {
+			answer = Random.Range(0,4);
+			if (!answerTaken [answer]) {
+				found = true;
+				answerTaken [answer] = true;
 			}
 		}
-		Rand = randInt;
+		randomAnswer = answer;
 	}
 
 	void Update () {
