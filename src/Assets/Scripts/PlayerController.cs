@@ -13,14 +13,14 @@ public class PlayerController : MonoBehaviour
     public AudioSource playerHands;
     public Animator animUI;
     private HeadBob cameraBob;
-    private RigidbodyFirstPersonController rbTroller;
+    private RigidbodyFirstPersonController fpController;
     static PlayerController _inst;
     public Item offHand;
     public GameObject[] buildPrefabs;
     public List<Item> buildItems = new List<Item>();
     public int[] prefabId;
-    CraftController craftTroller;
-    UIController uiTroller;
+    CraftController craftController;
+    UIController uiController;
     public GameObject instObject;
     Collider instObjCol;
     public Button buildButton;
@@ -36,7 +36,7 @@ public class PlayerController : MonoBehaviour
     LayerMask myMask;
     public GameObject progressBar;
     public Image progressBarFloat;
-    bool res;
+    bool resourceHit;
     float progressBarDelay;
 
     public static PlayerController Inst
@@ -60,28 +60,28 @@ public class PlayerController : MonoBehaviour
     {
         stepAudio = GetComponent<AudioSource>();
         cameraBob = GetComponentInChildren<HeadBob>();
-        rbTroller = GetComponent<RigidbodyFirstPersonController>();
+        fpController = GetComponent<RigidbodyFirstPersonController>();
         playerCapsule = GetComponent<CapsuleCollider>();
-        uiTroller = GameObject.FindGameObjectWithTag("mainCanvas").GetComponent<UIController>();
+        uiController = GameObject.FindGameObjectWithTag("mainCanvas").GetComponent<UIController>();
         playerRb = GetComponent<Rigidbody>();
         mainCamera = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Transform>();
 
         StartCoroutine(AdsShow());
         
-        float[] cl = new float[32];
-        cl[9] = 70f;
-        cl[10] = 250f;
-        cl[11] = 800f;
-        mainCamera.GetComponent<Camera>().layerCullDistances = cl;
+        float[] cullDistances = new float[32];
+        cullDistances[9] = 70f;
+        cullDistances[10] = 250f;
+        cullDistances[11] = 800f;
+        mainCamera.GetComponent<Camera>().layerCullDistances = cullDistances;
         inventory = GameObject.FindGameObjectWithTag("Inventory").GetComponent<InventoryController>();
         addItemsInventory();
-        craftTroller = GameObject.FindGameObjectWithTag("ItemDatabase").GetComponent<CraftController>();
+        craftController = GameObject.FindGameObjectWithTag("ItemDatabase").GetComponent<CraftController>();
 
-        for (int i = 0; i < craftTroller.itemRecepts.Count; i++)
+        for (int i = 0; i < craftController.itemRecepts.Count; i++)
         {
-            if (craftTroller.itemRecepts[i].itemType == Item.ItemType.OffHand)
+            if (craftController.itemRecepts[i].itemType == Item.ItemType.OffHand)
             {
-                buildItems.Add(craftTroller.itemRecepts[i]);
+                buildItems.Add(craftController.itemRecepts[i]);
             }
         }
 
@@ -91,9 +91,9 @@ public class PlayerController : MonoBehaviour
         if (PlayerPrefs.GetInt("Load") == 1)
         {
 
-            int i = PlayerPrefs.GetInt("building_n", 0);
+            int buildingCount = PlayerPrefs.GetInt("building_n", 0);
 
-            for (int j = 0; j < i; j++)
+            for (int j = 0; j < buildingCount; j++)
             {
                 int id = PlayerPrefs.GetInt("building_" + j);
                 GameObject obj = Instantiate(savedObjetPrefabs[id]);
@@ -148,9 +148,7 @@ public class PlayerController : MonoBehaviour
                 inventory.AddItem(4);
             }
 
-            Vector3 playPos = new Vector3(PlayerPrefs.GetFloat("playerPos.x"), PlayerPrefs.GetFloat("playerPos.y"), PlayerPrefs.GetFloat("playerPos.z"));
-
-            this.transform.position = playPos;
+            transform.position = new Vector3(PlayerPrefs.GetFloat("playerPos.x"), PlayerPrefs.GetFloat("playerPos.y"), PlayerPrefs.GetFloat("playerPos.z"));
 
             PlayerPrefs.SetInt("Load", 0);
         }
@@ -166,15 +164,15 @@ public class PlayerController : MonoBehaviour
             inventory.AddItem(5);
         }
 
-        Ray beastRay = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0));
-        RaycastHit playerHit;
+        Ray lookRay = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0));
+        RaycastHit lookHit;
 
-        if (Physics.Raycast(beastRay.origin, beastRay.direction, out playerHit, 10f))
+        if (Physics.Raycast(lookRay.origin, lookRay.direction, out lookHit, 10f))
         {
-            if (playerHit.collider.gameObject.tag == "Beast")
+            if (lookHit.collider.gameObject.tag == "Beast")
             {
-                Destroy(playerHit.collider.gameObject);
-                playerHit.collider.gameObject.GetComponent<BeastController>().deadTrigger = false;
+                Destroy(lookHit.collider.gameObject);
+                lookHit.collider.gameObject.GetComponent<BeastController>().deadTrigger = false;
             }
         }
 
@@ -198,7 +196,7 @@ public class PlayerController : MonoBehaviour
     IEnumerator AdsShow()
     {
         yield return new WaitForSeconds(180f);
-        uiTroller.PausePress();
+        uiController.PausePress();
         Ads.ShowAd();
     }
 
@@ -206,19 +204,19 @@ public class PlayerController : MonoBehaviour
     void Update()
     {
 
-        if (rbTroller.hodit && !stepBool)
+        if (fpController.hodit && !stepBool)
         {
             StartCoroutine(stepRate());
             stepBool = true;
         }
 
-        if (rbTroller.Jumping && !jumpBool)
+        if (fpController.Jumping && !jumpBool)
         {
             stepAudio.PlayOneShot(steps[2]);
             jumpBool = true;
         }
 
-        if (res)
+        if (resourceHit)
         {
             progressBar.SetActive(true);
             progressBarDelay += Time.deltaTime;
@@ -226,7 +224,7 @@ public class PlayerController : MonoBehaviour
             if (progressBarDelay > 3)
             {
                 progressBar.SetActive(false);
-                res = false;
+                resourceHit = false;
                 progressBarDelay = 0;
             }
         }
@@ -235,13 +233,13 @@ public class PlayerController : MonoBehaviour
         if (onShip)
         {
 
-            Ray beastRay = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0));
-            RaycastHit playerHit;
+            Ray lookRay = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0));
+            RaycastHit lookHit;
 
-            if (Physics.Raycast(beastRay.origin, beastRay.direction, out playerHit, 20f))
+            if (Physics.Raycast(lookRay.origin, lookRay.direction, out lookHit, 20f))
             {
 
-                if (playerHit.collider.gameObject.tag == "Floor")
+                if (lookHit.collider.gameObject.tag == "Floor")
                 {
                     shipBtn.SetActive(true);
                     shipBtnSprite.sprite = Resources.Load<Sprite>("b_disembark");
@@ -258,18 +256,18 @@ public class PlayerController : MonoBehaviour
         else if (!onShip)
         {
 
-            Ray beastRay = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0));
-            RaycastHit playerHit;
+            Ray lookRay = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0));
+            RaycastHit lookHit;
 
-            if (Physics.Raycast(beastRay.origin, beastRay.direction, out playerHit, 10f))
+            if (Physics.Raycast(lookRay.origin, lookRay.direction, out lookHit, 10f))
             {
 
-                if (playerHit.collider.gameObject.tag == "Wall")
+                if (lookHit.collider.gameObject.tag == "Wall")
                 {
 
                     RaycastHit passHit;
 
-                    if (Physics.Raycast(playerHit.point, beastRay.direction, out passHit, 10))
+                    if (Physics.Raycast(lookHit.point, lookRay.direction, out passHit, 10))
                     {
                         if (passHit.collider.gameObject.layer == 14 ||
                             passHit.collider.gameObject.layer == 16)
@@ -281,12 +279,12 @@ public class PlayerController : MonoBehaviour
                     }
                     else shipBtn.SetActive(false);
                 }
-                else if (playerHit.collider.gameObject.tag == "DoorTrigger")
+                else if (lookHit.collider.gameObject.tag == "DoorTrigger")
                 {
                     DoorButton.SetActive(true);
-                    trollerDoor = playerHit.collider.gameObject.GetComponentInParent<Door>();
+                    door = lookHit.collider.gameObject.GetComponentInParent<Door>();
 
-                    if (trollerDoor.open)
+                    if (door.open)
                     {
                         DoorButtSprite.sprite = Resources.Load<Sprite>("b_door_locked");
                     }
@@ -297,7 +295,7 @@ public class PlayerController : MonoBehaviour
                     }
 
                 }
-                else if (playerHit.collider.gameObject.tag == "Building")
+                else if (lookHit.collider.gameObject.tag == "Building")
                 {
                     if (!building)
                     {
@@ -305,16 +303,16 @@ public class PlayerController : MonoBehaviour
                     }
 
                 }
-                else if (playerHit.collider.gameObject.tag == "Beast")
+                else if (lookHit.collider.gameObject.tag == "Beast")
                 {
-                    if (playerHit.collider.gameObject.GetComponent<BeastController>().deadTrigger)
+                    if (lookHit.collider.gameObject.GetComponent<BeastController>().deadTrigger)
                     {
                         AddItmBtn.SetActive(true);
                     }
                 }
                 else
                 {
-                    trollerDoor = null;
+                    door = null;
                     DoorButton.SetActive(false);
                     DestroyButton.SetActive(false);
                     shipBtn.SetActive(false);
@@ -328,21 +326,19 @@ public class PlayerController : MonoBehaviour
         if (building)
         {
             cameraPoint.SetActive(true);
-            Ray beastRay = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0));
-            RaycastHit playerHit;
+            Ray lookRay = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0));
+            RaycastHit lookHit;
 
-            if (Physics.Raycast(beastRay.origin, beastRay.direction, out playerHit, 5f))
+            if (Physics.Raycast(lookRay.origin, lookRay.direction, out lookHit, 5f))
             {
 
                 if (offHand.itemId == 18 || offHand.itemId == 19 || offHand.itemId == 20)
                 {
-                    if (playerHit.collider.gameObject.tag == "Base")
+                    if (lookHit.collider.gameObject.tag == "Base")
                     {
 
-                        var rot = Quaternion.LookRotation(playerHit.normal);
-
-                        instObject.transform.rotation = playerHit.collider.transform.rotation;
-                        instObject.transform.position = playerHit.collider.transform.position + Vector3.up / 5f;
+                        instObject.transform.rotation = lookHit.collider.transform.rotation;
+                        instObject.transform.position = lookHit.collider.transform.position + Vector3.up / 5f;
                         buildButton.enabled = true;
                         buildButtsprite.color = Color.green;
 
@@ -350,9 +346,7 @@ public class PlayerController : MonoBehaviour
                     }
                     else
                     {
-                        var rot = Quaternion.LookRotation(playerHit.normal);
-
-                        instObject.transform.position = playerHit.point;
+                        instObject.transform.position = lookHit.point;
                         buildButton.enabled = false;
                         buildButtsprite.color = Color.red;
 
@@ -360,30 +354,25 @@ public class PlayerController : MonoBehaviour
                 }
                 else if (offHand.itemId == 17)
                 {
-                    if (playerHit.collider.gameObject.tag == "BaseAdd")
+                    if (lookHit.collider.gameObject.tag == "BaseAdd")
                     {
-                        var rot = Quaternion.LookRotation(playerHit.normal);
-
-                        instObject.transform.rotation = playerHit.collider.transform.rotation;
-                        instObject.transform.position = playerHit.collider.transform.position;
+                        instObject.transform.rotation = lookHit.collider.transform.rotation;
+                        instObject.transform.position = lookHit.collider.transform.position;
                         buildButton.enabled = true;
                         buildButtsprite.color = Color.green;
                     }
-                    else if (playerHit.collider.gameObject.tag == "Floor")
+                    else if (lookHit.collider.gameObject.tag == "Floor")
                     {
 
-                        var rot = Quaternion.LookRotation(playerHit.normal);
-                        instObject.transform.rotation = rot;
-                        instObject.transform.position = playerHit.point;
+                        instObject.transform.rotation = Quaternion.LookRotation(lookHit.normal);
+                        instObject.transform.position = lookHit.point;
                         buildButton.enabled = true;
                         buildButtsprite.color = Color.green;
                     }
                     else
                     {
-                        var rot = Quaternion.LookRotation(playerHit.normal);
-
-                        instObject.transform.rotation = rot;
-                        instObject.transform.position = playerHit.point;
+                        instObject.transform.rotation = Quaternion.LookRotation(lookHit.normal);
+                        instObject.transform.position = lookHit.point;
                         buildButton.enabled = false;
                         buildButtsprite.color = Color.red;
                     }
@@ -392,13 +381,11 @@ public class PlayerController : MonoBehaviour
                 else if (offHand.itemId == 22)
                 {
 
-                    if (playerHit.collider.gameObject.tag == "Roof")
+                    if (lookHit.collider.gameObject.tag == "Roof")
                     {
 
-                        var rot = Quaternion.LookRotation(playerHit.normal);
-
-                        instObject.transform.rotation = playerHit.collider.transform.rotation;
-                        instObject.transform.position = playerHit.collider.transform.position + Vector3.up / 5f;
+                        instObject.transform.rotation = lookHit.collider.transform.rotation;
+                        instObject.transform.position = lookHit.collider.transform.position + Vector3.up / 5f;
                         buildButton.enabled = true;
                         buildButtsprite.color = Color.green;
 
@@ -406,10 +393,8 @@ public class PlayerController : MonoBehaviour
                     }
                     else
                     {
-                        var rot = Quaternion.LookRotation(playerHit.normal);
-
-                        instObject.transform.rotation = rot;
-                        instObject.transform.position = playerHit.point;
+                        instObject.transform.rotation = Quaternion.LookRotation(lookHit.normal);
+                        instObject.transform.position = lookHit.point;
                         buildButton.enabled = false;
                         buildButtsprite.color = Color.red;
 
@@ -418,21 +403,18 @@ public class PlayerController : MonoBehaviour
                 else if (offHand.itemId == 21)
                 {
 
-                    if (playerHit.collider.gameObject.tag == "Door")
+                    if (lookHit.collider.gameObject.tag == "Door")
                     {
-                        var rot = Quaternion.LookRotation(playerHit.normal);
-                        instObject.transform.rotation = playerHit.collider.transform.rotation;
+                        instObject.transform.rotation = lookHit.collider.transform.rotation;
 
-                        instObject.transform.position = playerHit.collider.transform.position;
+                        instObject.transform.position = lookHit.collider.transform.position;
 
                         buildButton.enabled = true;
                         buildButtsprite.color = Color.green;
                     }
                     else
                     {
-                        var rot = Quaternion.LookRotation(playerHit.normal);
-
-                        instObject.transform.position = playerHit.point;
+                        instObject.transform.position = lookHit.point;
                         buildButton.enabled = false;
                         buildButtsprite.color = Color.red;
 
@@ -441,25 +423,21 @@ public class PlayerController : MonoBehaviour
                 }
                 else if (offHand.itemId == 32 || offHand.itemId == 33 || offHand.itemId == 34)
                 {
-                    if (playerHit.collider.gameObject.tag == "Wall")
+                    if (lookHit.collider.gameObject.tag == "Wall")
                     {
 
                         RaycastHit passHit;
 
-                        if (Physics.Raycast(playerHit.point + transform.forward / 4f, beastRay.direction, out passHit, 10))
+                        if (Physics.Raycast(lookHit.point + transform.forward / 4f, lookRay.direction, out passHit, 10))
                         {
                             if (passHit.collider.gameObject.tag == "Water")
                             {
-                                var rot = Quaternion.LookRotation(playerHit.normal);
-
                                 instObject.transform.position = passHit.point;
                                 buildButton.enabled = true;
                                 buildButtsprite.color = Color.green;
                             }
                             else
                             {
-                                var rot = Quaternion.LookRotation(playerHit.normal);
-
                                 instObject.transform.position = passHit.point;
                                 buildButton.enabled = false;
                                 buildButtsprite.color = Color.red;
@@ -469,26 +447,22 @@ public class PlayerController : MonoBehaviour
                     }
                     else
                     {
-                        var rot = Quaternion.LookRotation(playerHit.normal);
-
-                        instObject.transform.position = playerHit.point;
+                        instObject.transform.position = lookHit.point;
                         buildButton.enabled = false;
                         buildButtsprite.color = Color.red;
                     }
                 }
-                else if (playerHit.collider.gameObject.tag == "buildPoint")
+                else if (lookHit.collider.gameObject.tag == "buildPoint")
                 {
-                    var rot = Quaternion.LookRotation(playerHit.normal);
-                    instObject.transform.rotation = rot;
-                    instObject.transform.position = playerHit.point;
+                    instObject.transform.rotation = Quaternion.LookRotation(lookHit.normal);
+                    instObject.transform.position = lookHit.point;
                     buildButton.enabled = false;
                     buildButtsprite.color = Color.red;
                 }
                 else
                 {
-                    var rot = Quaternion.LookRotation(playerHit.normal);
-                    instObject.transform.rotation = rot;
-                    instObject.transform.position = playerHit.point;
+                    instObject.transform.rotation = Quaternion.LookRotation(lookHit.normal);
+                    instObject.transform.position = lookHit.point;
                     buildButton.enabled = true;
                     buildButtsprite.color = Color.green;
                 }
@@ -512,14 +486,14 @@ public class PlayerController : MonoBehaviour
 
     public void WantContinue()
     {
-        uiTroller.PausePress();
+        uiController.PausePress();
         Ads.ShowRewardedAd();
         currHp = 100;
         currHungry = 100;
         mainCam.localPosition = Vector3.zero;
         cameraCol.isTrigger = true;
         cameraBody.isKinematic = true;
-        rbTroller.enabled = true;
+        fpController.enabled = true;
         cameraHands.SetActive(true);
         cameraBob.enabled = true;
         animUI.SetBool("Die", false);
@@ -534,7 +508,7 @@ public class PlayerController : MonoBehaviour
         {
             cameraCol.isTrigger = false;
             cameraBody.isKinematic = false;
-            rbTroller.enabled = false;
+            fpController.enabled = false;
             handCamera.enabled = false;
             cameraBob.enabled = false;
             currHp = 0;
@@ -563,10 +537,10 @@ public class PlayerController : MonoBehaviour
             
         }
 
-        Armo();
+        ShowStats();
     }
 
-    void Armo()
+    void ShowStats()
     {
         Armor = characterAmo[0].itemValue + characterAmo[3].itemValue + characterAmo[5].itemValue + characterAmo[6].itemValue + characterAmo[7].itemValue;
         playerArmorText.text = "Arm: " + Armor;
@@ -696,7 +670,7 @@ public class PlayerController : MonoBehaviour
     Item characterItems;
     int charSlotIndex;
 
-    Door trollerDoor;
+    Door door;
 
     public GameObject DoorButton;
     public Image DoorButtSprite;
@@ -723,14 +697,14 @@ public class PlayerController : MonoBehaviour
     public void DestroyObject()
     {
 
-        Ray beastRay = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0));
-        RaycastHit playerHit;
+        Ray lookRay = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0));
+        RaycastHit lookHit;
 
-        if (Physics.Raycast(beastRay.origin, beastRay.direction, out playerHit, 10f))
+        if (Physics.Raycast(lookRay.origin, lookRay.direction, out lookHit, 10f))
         {
-            if (playerHit.collider.gameObject.tag == "Building")
+            if (lookHit.collider.gameObject.tag == "Building")
             {
-                Destroy(playerHit.collider.gameObject);
+                Destroy(lookHit.collider.gameObject);
             }
         }
 
@@ -744,7 +718,7 @@ public class PlayerController : MonoBehaviour
     CapsuleCollider playerCapsule;
     Rigidbody playerRb;
     public GameObject cameraPoint;
-    ShipController trollerShip;
+    ShipController ship;
     public Animator handAnim;
     Transform mainCamera;
     public GameObject walls;
@@ -754,32 +728,32 @@ public class PlayerController : MonoBehaviour
     {
         if (!onShip)
         {
-            trollerShip = null;
-            Ray beastRay = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0));
-            RaycastHit playerHit;
+            ship = null;
+            Ray lookRay = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0));
+            RaycastHit lookHit;
 
-            if (Physics.Raycast(beastRay.origin, beastRay.direction, out playerHit, 10f))
+            if (Physics.Raycast(lookRay.origin, lookRay.direction, out lookHit, 10f))
             {
-                if (playerHit.collider.gameObject.tag == "Wall")
+                if (lookHit.collider.gameObject.tag == "Wall")
                 {
 
                     RaycastHit passHit;
 
-                    if (Physics.Raycast(playerHit.point + transform.forward / 4f, beastRay.direction, out passHit, 10))
+                    if (Physics.Raycast(lookHit.point + transform.forward / 4f, lookRay.direction, out passHit, 10))
                     {
                         if (passHit.collider.gameObject.layer == 14)
                         {
                             transform.position = passHit.collider.gameObject.transform.position + Vector3.up;
                             transform.parent = passHit.collider.gameObject.transform;
-                            trollerShip = passHit.collider.gameObject.GetComponent<ShipController>();
-                            trollerShip.enabled = true;
+                            ship = passHit.collider.gameObject.GetComponent<ShipController>();
+                            ship.enabled = true;
                         }
                         else if (passHit.collider.gameObject.layer == 16)
                         {
                             transform.position = passHit.collider.gameObject.transform.position + Vector3.up * 7f + Vector3.back * 5f;
                             transform.parent = passHit.collider.gameObject.transform;
-                            trollerShip = passHit.collider.gameObject.GetComponent<ShipController>();
-                            trollerShip.enabled = true;
+                            ship = passHit.collider.gameObject.GetComponent<ShipController>();
+                            ship.enabled = true;
                             cameraHands.SetActive(false);
                         }
 
@@ -787,7 +761,7 @@ public class PlayerController : MonoBehaviour
                 }
             }
 
-            if (trollerShip == null) return; // this press's own look found no raft or ship
+            if (ship == null) return; // this press's own look found no raft or ship
             walls.SetActive(false);
             playerRb.isKinematic = true;
             cameraPoint.SetActive(false);
@@ -799,16 +773,16 @@ public class PlayerController : MonoBehaviour
         {
             
             shipBtn.SetActive(false);
-            trollerShip.enabled = false;
+            ship.enabled = false;
             
-            Ray beastRay = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0));
-            RaycastHit playerHit;
+            Ray lookRay = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0));
+            RaycastHit lookHit;
 
-            if (Physics.Raycast(beastRay.origin, beastRay.direction, out playerHit, 20f))
+            if (Physics.Raycast(lookRay.origin, lookRay.direction, out lookHit, 20f))
             {
-                if (playerHit.collider.gameObject.tag == "Floor")
+                if (lookHit.collider.gameObject.tag == "Floor")
                 {
-                    transform.position = playerHit.point + Vector3.up;
+                    transform.position = lookHit.point + Vector3.up;
                     transform.parent = null;
                 }
 
@@ -837,32 +811,32 @@ public class PlayerController : MonoBehaviour
 
         RaycastHit passHit;
 
-        Ray beastRay = handCamera.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0));
+        Ray lookRay = handCamera.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0));
 
-        if (Physics.Raycast(beastRay.origin, beastRay.direction, out passHit, Mathf.Infinity))
+        if (Physics.Raycast(lookRay.origin, lookRay.direction, out passHit, Mathf.Infinity))
         {
             if (weaponIdActive == 5 || weaponIdActive == 4)
             {
                 crossInBow.SetActive(false);
-                StartCoroutine(ArroBowActive());
+                StartCoroutine(ArrowInBowActive());
 
-                GameObject ArrowBow = (GameObject)Instantiate(ArrowPrefab, arrowPos.position, arrowPos.rotation);
+                GameObject arrow = Instantiate(ArrowPrefab, arrowPos.position, arrowPos.rotation);
 
-                ArrowBow.GetComponent<Rigidbody>().AddForce(Camera.main.transform.forward * 5000);
+                arrow.GetComponent<Rigidbody>().AddForce(Camera.main.transform.forward * 5000);
 
-                ArrowBow.GetComponent<ArrowDistance>().Damage = characterAmo[2].itemPower;
+                arrow.GetComponent<ArrowDistance>().Damage = characterAmo[2].itemPower;
             }
 
             if (weaponIdActive == 6 || weaponIdActive == 7)
             {
                 arrowInBow.SetActive(false);
-                StartCoroutine(ArroBowActive());
+                StartCoroutine(ArrowInBowActive());
 
-                GameObject ArrowBow = (GameObject)Instantiate(ArrowPrefab, arrowPosForBow.position, arrowPosForBow.rotation);
+                GameObject arrow = Instantiate(ArrowPrefab, arrowPosForBow.position, arrowPosForBow.rotation);
 
-                ArrowBow.GetComponent<Rigidbody>().AddForce(Camera.main.transform.forward * 5000);
+                arrow.GetComponent<Rigidbody>().AddForce(Camera.main.transform.forward * 5000);
 
-                ArrowBow.GetComponent<ArrowDistance>().Damage = characterAmo[2].itemPower;
+                arrow.GetComponent<ArrowDistance>().Damage = characterAmo[2].itemPower;
             }
         }
 
@@ -873,7 +847,7 @@ public class PlayerController : MonoBehaviour
         StartCoroutine(ArrowBow());
     }
 
-    IEnumerator ArroBowActive()
+    IEnumerator ArrowInBowActive()
     {
         yield return new WaitForSeconds(0.5f);
         crossInBow.SetActive(true);
@@ -924,23 +898,23 @@ public class PlayerController : MonoBehaviour
 
     public void DoorBtn()
     {
-        if (trollerDoor.open)
+        if (door.open)
         {
-            trollerDoor.open = false;
+            door.open = false;
         }
         else
         {
-            trollerDoor.open = true;
+            door.open = true;
         }
     }
 
     public void ShowAttack()
     {
         RaycastHit passHit;
-        Ray beastRay = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0));
+        Ray lookRay = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0));
 
 
-        if (Physics.Raycast(beastRay.origin, beastRay.direction, out passHit, Mathf.Infinity))
+        if (Physics.Raycast(lookRay.origin, lookRay.direction, out passHit, Mathf.Infinity))
         {
             if (passHit.collider.gameObject.tag == "Wood" && characterAmo[2].itemName == "axe")
             {
@@ -952,7 +926,7 @@ public class PlayerController : MonoBehaviour
                     if (distance < 2.5f)
                     {
 
-                    res = true;
+                    resourceHit = true;
 
                    playerHands.PlayOneShot(hands[1]);
 
@@ -968,13 +942,13 @@ public class PlayerController : MonoBehaviour
                     if (passHit.collider.gameObject.GetComponent<ResourceController>().resHealth <= 0)
                     {
 
-                        int id = Random.Range(1, 5);
+                        int count = Random.Range(1, 5);
 
                         progressBarDelay = 2.7f;
 
                         passHit.collider.gameObject.GetComponent<ResourceController>().resCount -= 1;
 
-                        for (int i = 0; i < id; i++)
+                        for (int i = 0; i < count; i++)
                         {
                             inventory.AddItem(1);
 
@@ -1000,7 +974,7 @@ public class PlayerController : MonoBehaviour
                 if (distance < 5f)
                 {
 
-                    res = true;
+                    resourceHit = true;
 
                     playerHands.PlayOneShot(hands[2]);
 
@@ -1014,11 +988,11 @@ public class PlayerController : MonoBehaviour
                     {
                         progressBarDelay = 2.7f;
 
-                        int id = Random.Range(1, 5);
+                        int count = Random.Range(1, 5);
 
                         passHit.collider.gameObject.GetComponent<ResourceController>().resCount -= 1;
 
-                        for (int i = 0; i < id; i++)
+                        for (int i = 0; i < count; i++)
                         {
                             inventory.AddItem(3);
 
@@ -1044,7 +1018,7 @@ public class PlayerController : MonoBehaviour
                 if (distance < 5f)
                 {
 
-                    res = true;
+                    resourceHit = true;
 
                     playerHands.PlayOneShot(hands[2]);
 
@@ -1058,11 +1032,11 @@ public class PlayerController : MonoBehaviour
                     {
                         progressBarDelay = 2.7f;
 
-                        int id = Random.Range(1, 5);
+                        int count = Random.Range(1, 5);
 
                         passHit.collider.gameObject.GetComponent<ResourceController>().resCount -= 1;
 
-                        for (int i = 0; i < id; i++)
+                        for (int i = 0; i < count; i++)
                         {
                             inventory.AddItem(2);
 
@@ -1121,7 +1095,7 @@ public class PlayerController : MonoBehaviour
                     {
                         handAnim.SetTrigger("Attack");
                         characterAmo[4].itemValue -= 1;
-                        uiTroller.AmoCount -= 1;
+                        uiController.AmoCount -= 1;
                         AmoText.text = characterAmo[4].itemValue.ToString();
 
                         if (characterAmo[4].itemValue < 1)
@@ -1140,7 +1114,7 @@ public class PlayerController : MonoBehaviour
                     {
                         handAnim.SetTrigger("Attack");
                         characterAmo[4].itemValue -= 1;
-                        uiTroller.AmoCount -= 1;
+                        uiController.AmoCount -= 1;
                         AmoText.text = characterAmo[4].itemValue.ToString();
 
                         if (characterAmo[4].itemValue < 1)
@@ -1167,10 +1141,10 @@ public class PlayerController : MonoBehaviour
         else
         {
             RaycastHit passHit;
-            Ray beastRay = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0));
+            Ray lookRay = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0));
 
 
-            if (Physics.Raycast(beastRay.origin, beastRay.direction, out passHit, Mathf.Infinity))
+            if (Physics.Raycast(lookRay.origin, lookRay.direction, out passHit, Mathf.Infinity))
             {
                 if (passHit.collider.gameObject.tag != "buildPoint")
                 {
@@ -1225,7 +1199,7 @@ public class PlayerController : MonoBehaviour
     public void SaveWorld()
     {
 
-        SavaPlayerInventory();
+        SavePlayerInventory();
         
 
         PlayerPrefs.SetFloat("playerPos.x", transform.position.x);
@@ -1267,10 +1241,10 @@ public class PlayerController : MonoBehaviour
     void LoadItem(int id, int value)
     {
         inventory.AddItem(id);
-        inventory.Item.Find(item => item.itemId == id).itemValue += value - craftTroller.database.items[id].itemValue;
+        inventory.Item.Find(item => item.itemId == id).itemValue += value - craftController.database.items[id].itemValue;
     }
 
-    void SavaPlayerInventory()
+    void SavePlayerInventory()
     {
         for (int i = 0; i < inventory.Item.Count; i++)
         {
@@ -1296,9 +1270,7 @@ public class PlayerController : MonoBehaviour
             PlayerPrefs.SetInt("itemeq_id" + item.itemId.ToString(), item.itemValue);
         }
 
-        GameObject[] builds;
-
-        builds = GameObject.FindGameObjectsWithTag("Building");
+        GameObject[] builds = GameObject.FindGameObjectsWithTag("Building");
 
         PlayerPrefs.SetInt("building_n", builds.Length);
 
