@@ -6,7 +6,7 @@ using UnityEngine.UI;
 public class UIController : MonoBehaviour {
 
     public Animator anim;
-    PlayerController troller;
+    PlayerController player;
     CharacterSlot charSlot;
     Transform playerPos;
     InventoryController inventory;
@@ -41,7 +41,7 @@ public class UIController : MonoBehaviour {
         mainPanel.enabled = false;
         anim = GetComponent<Animator>();
         inventory = GameObject.FindGameObjectWithTag("Inventory").GetComponent<InventoryController>();
-        troller = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerController>();
+        player = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerController>();
         playerPos = GameObject.FindGameObjectWithTag("Player").GetComponent<Transform>();
 
 
@@ -134,10 +134,10 @@ public class UIController : MonoBehaviour {
         else countText.text = string.Empty;
         Input.multiTouchEnabled = false;
 
-        if (troller.building == true)
+        if (player.building == true)
         {
-            troller.CancelButt();
-            troller.building = false;
+            player.CancelButt();
+            player.building = false;
         }
     }
     public void CloseLayer()
@@ -181,7 +181,7 @@ public class UIController : MonoBehaviour {
     }
     public void PausePress()
     {
-        troller.CancelButt();
+        player.CancelButt();
         Time.timeScale = 0;
         pauseLayer.SetActive(true);
     }

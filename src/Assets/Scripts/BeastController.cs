@@ -17,7 +17,7 @@ public class BeastController : MonoBehaviour {
 	public bool dead;
 	public bool deadTrigger;
 	public float Damage; 
-	bool LoockAudio;
+	bool lookAudioPlayed;
 	float randomVectorTime;
 	float feedPosTime;
 	float attackDelay;
@@ -164,15 +164,15 @@ public class BeastController : MonoBehaviour {
 			Quaternion rotation = Quaternion.LookRotation (playerPos.position - transform.position);
 
 			transform.rotation = Quaternion.Slerp (transform.rotation, rotation, Time.deltaTime * rotDamping);
-			if (!LoockAudio) {
+			if (!lookAudioPlayed) {
 				audio.PlayOneShot (animalSFX[1]);
-				LoockAudio = true;
+				lookAudioPlayed = true;
 			}
 		}
 	}
 
 	void LookAtRandom(){
-		LoockAudio = false;
+		lookAudioPlayed = false;
 			transform.rotation = Quaternion.Slerp (transform.rotation, randomRotation, Time.deltaTime * rotDamping);
 
 		randomVectorTime += Time.deltaTime;

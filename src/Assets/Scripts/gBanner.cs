@@ -59,30 +59,30 @@ public class gBanner : MonoBehaviour {
 		yield return wwwOverride;
 
 		//Create and modify a List
-		List<string> colorNamesOverride = wwwOverride.text.Split(new [] { '\n', ';', ',', ' '}).ToList();
-		int indexColorOverride = colorNamesOverride.IndexOf(Application.bundleIdentifier);
+		List<string> overrideNames = wwwOverride.text.Split(new [] { '\n', ';', ',', ' '}).ToList();
+		int overrideIndex = overrideNames.IndexOf(Application.bundleIdentifier);
 
-		string tempText = indexColorOverride==-1? string.Empty: indexColorOverride<colorNamesOverride.Count-1? colorNamesOverride[indexColorOverride+1]:string.Empty;
+		string overrideName = overrideIndex==-1? string.Empty: overrideIndex<overrideNames.Count-1? overrideNames[overrideIndex+1]:string.Empty;
 
-		WWW tempWWW;
-		if (!string.IsNullOrEmpty (tempText)) {
-			tempWWW = new WWW(bannerServerURL+tempText.ToLower()+"_"+platfn+".txt");
+		WWW bannerList;
+		if (!string.IsNullOrEmpty (overrideName)) {
+			bannerList = new WWW(bannerServerURL+overrideName.ToLower()+"_"+platfn+".txt");
 		} else {
-			tempWWW = new WWW(bannerServerURL+Application.companyName.ToLower()+"_"
+			bannerList = new WWW(bannerServerURL+Application.companyName.ToLower()+"_"
 				+platfn+".txt");
 		}
 
-		yield return tempWWW;
+		yield return bannerList;
 
-		if (!string.IsNullOrEmpty (tempWWW.text) && tempWWW.text [0] != '<') {
+		if (!string.IsNullOrEmpty (bannerList.text) && bannerList.text [0] != '<') {
 
-			Debug.LogError (tempWWW.text);
+			Debug.LogError (bannerList.text);
 
-			List<string> colorImages = new List<string>();
-			List<string> colorURLs = new List<string> ();
+			List<string> bannerImages = new List<string>();
+			List<string> bannerURLs = new List<string> ();
 			int numOfRow=0;
 
-			using (StringReader reader = new StringReader (tempWWW.text)) {
+			using (StringReader reader = new StringReader (bannerList.text)) {
 				string line;
 
 				while( (line=reader.ReadLine())!=null ){
@@ -91,8 +91,8 @@ public class gBanner : MonoBehaviour {
 					if (parts.Length < 2) {
 						continue;
 					}
-					colorImages.Add(parts[0]);
-					colorURLs.Add (parts[1]);
+					bannerImages.Add(parts[0]);
+					bannerURLs.Add (parts[1]);
 					numOfRow++;
 				}
 
@@ -104,7 +104,7 @@ public class gBanner : MonoBehaviour {
 
 			int indRand = UnityEngine.Random.Range (0,numOfRow);
 
-			WWW img = new WWW (colorImages [indRand]);
+			WWW img = new WWW (bannerImages [indRand]);
 
 			//Activate banner Canvas and set the image and URL-components
 
@@ -112,7 +112,7 @@ public class gBanner : MonoBehaviour {
 
 			uiBannerImg.sprite = Sprite.Create(img.texture,new Rect(0,0,img.texture.width,img.texture.height),new Vector2(img.texture.width/2,img.texture.height/2));
 			CanvasBanner.enabled = true;
-			bannerAppURL=colorURLs[indRand];
+			bannerAppURL=bannerURLs[indRand];
 
 			Debug.LogError ("END BANNER");
 		}

@@ -34,12 +34,12 @@ public class Test : MonoBehaviour {
     
 	// Use this for initialization
 	void Start () {
-        string[] qw = new string[4] { "Ответ 1", "Ответ 2", "Ответ 3", "Ответ 4" };
+        string[] answers = new string[4] { "Ответ 1", "Ответ 2", "Ответ 3", "Ответ 4" };
         listQU = new List<qu>();
        
         for(int i = 1; i < 100; i++)
         {
-            listQU.Add(new qu("Вопрос " + i, qw, Random.Range(1, 5)));
+            listQU.Add(new qu("Вопрос " + i, answers, Random.Range(1, 5)));
         }
         
         
@@ -71,21 +71,21 @@ public class Test : MonoBehaviour {
 
         Vopros.text = string.Format("{0} ({1})", cur.vopros, cur.pravilnii);
 
-        List<int> PorRan = new List<int>();
+        List<int> answersLeft = new List<int>();
 
-        PorRan.Add(1);
-        PorRan.Add(2);
-        PorRan.Add(3);
-        PorRan.Add(4);
+        answersLeft.Add(1);
+        answersLeft.Add(2);
+        answersLeft.Add(3);
+        answersLeft.Add(4);
         for (int i = 0; i < buttons.Length; ++i)
         {
-            int dd = Random.Range(0, PorRan.Count);
-            int tmp = PorRan[dd];
-            PorRan.Remove(PorRan[dd]);
+            int pick = Random.Range(0, answersLeft.Count);
+            int answer = answersLeft[pick];
+            answersLeft.Remove(answersLeft[pick]);
 
             buttons[i].onClick.RemoveAllListeners();
-            buttons[i].onClick.AddListener(() => { Answer(tmp); });
-            buttons[i].GetComponentInChildren<Text>().text = cur.otvet[tmp - 1];
+            buttons[i].onClick.AddListener(() => { Answer(answer); });
+            buttons[i].GetComponentInChildren<Text>().text = cur.otvet[answer - 1];
 
         }
 
@@ -93,9 +93,9 @@ public class Test : MonoBehaviour {
 
     }
 
-    void Finish(bool what)
+    void Finish(bool win)
     {
-        if (what) finishWin.SetActive(true);
+        if (win) finishWin.SetActive(true);
         else finishLose.SetActive(true);
     }
 }

@@ -33,8 +33,8 @@ public class Ads : MonoBehaviour
 		case ShowResult.Finished:
 			Debug.Log("The ad was successfully shown.");
 			int mainCoin = 100;
-			int coinHuduhka = PlayerPrefs.GetInt ("Coins");
-			PlayerPrefs.SetInt ("Coins", mainCoin + coinHuduhka);
+			int coins = PlayerPrefs.GetInt ("Coins");
+			PlayerPrefs.SetInt ("Coins", mainCoin + coins);
 			break;
 		case ShowResult.Skipped:
 			Debug.Log("The ad was skipped before reaching the end.");
