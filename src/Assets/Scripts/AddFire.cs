@@ -1,19 +1,19 @@
 using UnityEngine;
 
 public class AddFire : MonoBehaviour {
-	BoxCollider llider;
-	bool kek = false;
+	BoxCollider boxCollider;
+	bool fireLit = false;
 
 	// Use this for initialization
 	void Start () {
-		llider = GetComponent<BoxCollider> ();
+		boxCollider = GetComponent<BoxCollider> ();
 	}
 	
 	// Update is called once per frame
 	void Update () {
-		if (!kek && llider.enabled) {
-			transform.gameObject.transform.GetChild (0).gameObject.SetActive (true);
-			kek = true;
+		if (!fireLit && boxCollider.enabled) {
+			transform.GetChild (0).gameObject.SetActive (true);
+			fireLit = true;
 		}
 	}
 }

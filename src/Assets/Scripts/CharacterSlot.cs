@@ -13,12 +13,12 @@ public class CharacterSlot : MonoBehaviour,IPointerDownHandler,IPointerEnterHand
 	public Image amoBack;
 	bool down;
 	GameObject ActiveItem;
-	UIController troller;
+	UIController uiController;
 
 	void Start () {
 		slotSprite = GetComponent<Image> ();
 		inventory = GameObject.FindGameObjectWithTag("Inventory").GetComponent<InventoryController>();
-		troller = GameObject.FindGameObjectWithTag ("mainCanvas").GetComponent<UIController> ();
+		uiController = GameObject.FindGameObjectWithTag ("mainCanvas").GetComponent<UIController> ();
 	}
 	
 	// Update is called once per frame
@@ -52,9 +52,8 @@ public class CharacterSlot : MonoBehaviour,IPointerDownHandler,IPointerEnterHand
 			if (index == 4) {
 				amoCount.text = string.Empty;
 				amoBack.enabled = false;
-				troller.AmoCount = 0;
-				int itemId = item.itemId;
-				inventory.checkIfItemExist (itemId, item);
+				uiController.AmoCount = 0;
+				inventory.checkIfItemExist (item.itemId, item);
 				item = new Item ();
 				slotSprite.sprite = Resources.Load<Sprite> ("inactive_icon_field");
 			} else {
@@ -127,7 +126,7 @@ public class CharacterSlot : MonoBehaviour,IPointerDownHandler,IPointerEnterHand
 
 					item.itemValue += inventory.dragItem.itemValue;
 					amoCount.text = item.itemValue.ToString ();
-					troller.AmoCount = item.itemValue;
+					uiController.AmoCount = item.itemValue;
 					inventory.closeDraggerItem ();
 
 
@@ -136,7 +135,7 @@ public class CharacterSlot : MonoBehaviour,IPointerDownHandler,IPointerEnterHand
 					inventory.addItemAtEmptySlot (item);
 					item = inventory.dragItem;
 					amoCount.text = inventory.dragItem.itemValue.ToString();
-					troller.AmoCount = inventory.dragItem.itemValue;
+					uiController.AmoCount = inventory.dragItem.itemValue;
 					inventory.closeDraggerItem ();
 
 					
@@ -146,7 +145,7 @@ public class CharacterSlot : MonoBehaviour,IPointerDownHandler,IPointerEnterHand
 				amoBack.enabled = true;
 				item = inventory.dragItem;
 				amoCount.text = inventory.dragItem.itemValue.ToString();
-				troller.AmoCount = inventory.dragItem.itemValue;
+				uiController.AmoCount = inventory.dragItem.itemValue;
 				inventory.closeDraggerItem ();
 			}
 		}

@@ -22,7 +22,7 @@ public class DropBox : MonoBehaviour, IDropHandler {
 
     void dropItem(Item item)
     {
-        GameObject dropItem = (GameObject)Instantiate(item.itemModel, GameObject.FindGameObjectWithTag("Player").transform.position, Quaternion.identity);
+        Instantiate(item.itemModel, GameObject.FindGameObjectWithTag("Player").transform.position, Quaternion.identity);
     }
 
 }

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 public class InventoryController : MonoBehaviour {
 
-    UIController uiTroller;
+    UIController uiController;
     public GameObject slots;
     public List<GameObject> Slots = new List<GameObject>();
     public List<Item> Item = new List<Item>();
@@ -28,7 +28,7 @@ public class InventoryController : MonoBehaviour {
     
     // Use this for initialization
     void Start () {
-        uiTroller = GameObject.FindGameObjectWithTag("mainCanvas").GetComponent<UIController>();
+        uiController = GameObject.FindGameObjectWithTag("mainCanvas").GetComponent<UIController>();
         mainCanvas = GameObject.FindGameObjectWithTag("mainCanvas").GetComponent<Transform>();
         int number = 0;
         database = GameObject.FindGameObjectWithTag("ItemDatabase").GetComponent<ItemDatabase>();
@@ -36,7 +36,7 @@ public class InventoryController : MonoBehaviour {
         {
             for (int j = 0; j < 5; j++)
             {
-                 GameObject _slot = (GameObject) Instantiate(slots);
+                 GameObject _slot = Instantiate(slots);
                 _slot.GetComponent<SlotScript>().slotNumber = number;
                 Slots.Add(_slot);
                 Item.Add(new Item());             
@@ -62,14 +62,13 @@ public class InventoryController : MonoBehaviour {
     void Update() {
         if (draggingItem)
         {          
-            var mousepos  = Input.mousePosition;
             var scale = Canvas.localScale;
             var positionDif = Input.mousePosition - Canvas.localPosition;
-            var result = new Vector3(positionDif.x, positionDif.y, positionDif.z)/scale.x;          
+            var result = positionDif/scale.x;          
             dragtItemGameObject.GetComponent<RectTransform>().localPosition = result + new Vector3(-20, 20, 0);
             if (dragLayer != true)
             {
-                uiTroller.ChangeBtnLayer(0);
+                uiController.ChangeBtnLayer(0);
             }
         }
         if (Input.GetMouseButtonUp(0) && OMT == true && isInSlots != true)

@@ -28,8 +28,8 @@ public class Item {
         itemPower = power;
         itemValue = value;
         itemType = type;
-        itemIcon = Resources.Load<Sprite>("" + name);
-        itemModel = Resources.Load<GameObject>("" + name);
+        itemIcon = Resources.Load<Sprite>(name);
+        itemModel = Resources.Load<GameObject>(name);
         wood = woodPrice;
         stone = stonePrice;
         metall = metallPrice;
